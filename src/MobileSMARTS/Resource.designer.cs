@@ -1,5 +1,7 @@
 #pragma warning disable 1591
 
+[assembly: global::Android.Runtime.ResourceDesignerAttribute("MobileSMARTS.Resource", IsApplication=true)]
+
 namespace MobileSMARTS {
 	
 	
@@ -14,6 +16,22 @@ namespace MobileSMARTS {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
 			private Attribute() {
+			}
+		}
+		
+		public partial class Animation {
+			
+			// aapt resource value: 0x7f020000
+			public const int slide_down = 2130837504;
+			
+			// aapt resource value: 0x7f020001
+			public const int slide_up = 2130837505;
+			
+			static Animation() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Animation() {
 			}
 		}
 		
@@ -1275,11 +1293,192 @@ namespace MobileSMARTS {
 			// aapt resource value: 0x7f0700f2
 			public const int tooltip_y_offset_touch = 2131165426;
 			
+			// aapt resource value: 0x7f0700f3
+			public const int navigation_header_topbar_height = 2131165427;
+			
 			static Dimension() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
 			
 			private Dimension() {
+			}
+		}
+		
+		public partial class Drawable {
+			
+			// aapt resource value: 0x7f080000
+			public const int BtnDefault = 2131230720;
+			
+			// aapt resource value: 0x7f080001
+			public const int BtnFocused = 2131230721;
+			
+			// aapt resource value: 0x7f080002
+			public const int BtnPressed = 2131230722;
+			
+			// aapt resource value: 0x7f080003
+			public const int ButtonBackground = 2131230723;
+			
+			// aapt resource value: 0x7f080004
+			public const int Camera = 2131230724;
+			
+			// aapt resource value: 0x7f080005
+			public const int CheckButton = 2131230725;
+			
+			// aapt resource value: 0x7f080006
+			public const int CheckList = 2131230726;
+			
+			// aapt resource value: 0x7f080007
+			public const int CollapseExpand = 2131230727;
+			
+			// aapt resource value: 0x7f080008
+			public const int FlatButtonBlueBackground = 2131230728;
+			
+			// aapt resource value: 0x7f080009
+			public const int FlatButtonGreenBackground = 2131230729;
+			
+			// aapt resource value: 0x7f08000a
+			public const int FlatButtonGreyBackground = 2131230730;
+			
+			// aapt resource value: 0x7f08000b
+			public const int Scan = 2131230731;
+			
+			// aapt resource value: 0x7f08000c
+			public const int TextShapeDemo = 2131230732;
+			
+			// aapt resource value: 0x7f08000d
+			public const int ToggleBtnMain = 2131230733;
+			
+			// aapt resource value: 0x7f08000e
+			public const int ic_add_white_36dp = 2131230734;
+			
+			// aapt resource value: 0x7f08000f
+			public const int ic_barcode_scan = 2131230735;
+			
+			// aapt resource value: 0x7f080010
+			public const int ic_menu_back = 2131230736;
+			
+			// aapt resource value: 0x7f080011
+			public const int ic_menu_overflow = 2131230737;
+			
+			// aapt resource value: 0x7f080012
+			public const int ic_menu_save = 2131230738;
+			
+			// aapt resource value: 0x7f080013
+			public const int ic_search = 2131230739;
+			
+			// aapt resource value: 0x7f080014
+			public const int listItemSelected = 2131230740;
+			
+			// aapt resource value: 0x7f080015
+			public const int logoCaptionCE05 = 2131230741;
+			
+			// aapt resource value: 0x7f080016
+			public const int logoCaptionCE1 = 2131230742;
+			
+			// aapt resource value: 0x7f080017
+			public const int logoCaptionCE15 = 2131230743;
+			
+			// aapt resource value: 0x7f080018
+			public const int logoSideCE05 = 2131230744;
+			
+			// aapt resource value: 0x7f080019
+			public const int logoSideCE1 = 2131230745;
+			
+			// aapt resource value: 0x7f08001a
+			public const int logoSideCE15 = 2131230746;
+			
+			static Drawable() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Drawable() {
+			}
+		}
+		
+		public partial class Id {
+			
+			// aapt resource value: 0x7f090000
+			public const int MainMenuItemLayout = 2131296256;
+			
+			// aapt resource value: 0x7f090001
+			public const int drawer_layout = 2131296257;
+			
+			// aapt resource value: 0x7f090002
+			public const int ivLogo = 2131296258;
+			
+			// aapt resource value: 0x7f090003
+			public const int main = 2131296259;
+			
+			// aapt resource value: 0x7f090004
+			public const int search_close_btn = 2131296260;
+			
+			// aapt resource value: 0x7f090005
+			public const int search_mag_icon = 2131296261;
+			
+			// aapt resource value: 0x7f090006
+			public const int search_src_text = 2131296262;
+			
+			// aapt resource value: 0x7f090007
+			public const int toolbar = 2131296263;
+			
+			static Id() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Id() {
+			}
+		}
+		
+		public partial class Layout {
+			
+			// aapt resource value: 0x7f0b0000
+			public const int DrawerLayoutPanel = 2131427328;
+			
+			// aapt resource value: 0x7f0b0001
+			public const int HeaderView = 2131427329;
+			
+			// aapt resource value: 0x7f0b0002
+			public const int LinearLayoutPanel = 2131427330;
+			
+			static Layout() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Layout() {
+			}
+		}
+		
+		public partial class Mipmap {
+			
+			// aapt resource value: 0x7f0c0000
+			public const int ResourceBarcode = 2131492864;
+			
+			// aapt resource value: 0x7f0c0001
+			public const int ResourceBatteryRunOut = 2131492865;
+			
+			// aapt resource value: 0x7f0c0002
+			public const int ResourceCell = 2131492866;
+			
+			// aapt resource value: 0x7f0c0003
+			public const int ResourceError = 2131492867;
+			
+			// aapt resource value: 0x7f0c0004
+			public const int ResourceIncoming = 2131492868;
+			
+			// aapt resource value: 0x7f0c0005
+			public const int ResourceMessage = 2131492869;
+			
+			// aapt resource value: 0x7f0c0006
+			public const int ResourceRFID = 2131492870;
+			
+			// aapt resource value: 0x7f0c0007
+			public const int ic_add_white_36dp = 2131492871;
+			
+			static Mipmap() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Mipmap() {
 			}
 		}
 	}

@@ -58,7 +58,7 @@ using Alnotor.Warehouse.Compact.Honeywell;
 using Alnotor.Warehouse.Compact.ZebraMC36;
 using Alnotor.Compact.Core;
 
-using Resource = Alnotor.Warehouse.Compact.Resource;
+using Resource = MobileSMARTS.Resource;
 using Alnotor.Warehouse.Compact.PiTECH;
 using Alnotor.Warehouse.Compact.Alps;
 using Android.Net.Wifi;

@@ -1,0 +1,8 @@
+namespace Alnotor
+{
+  /// <summary>Строковые помощники.</summary>
+  public static class GO
+  {
+    public static string PadLeft(string value, int totalWidth, string paddingChar = " ") => value.PadLeft(totalWidth, paddingChar[0]);
+  }
+}

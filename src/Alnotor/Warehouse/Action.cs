@@ -1,0 +1,15 @@
+namespace Alnotor.Warehouse
+{
+  /// <summary>Type: Message (asks OK / Отмена), EndApp, ChangeApp, SetUser, BackFinish, Abort.</summary>
+  public class Action
+  {
+    public string Type { get; set; }
+    public string Text { get; set; }
+    public string UserId { get; set; }
+
+    public bool Interactive
+    {
+      get { return Type == "Message"; }
+    }
+  }
+}

@@ -1,0 +1,18 @@
+using System;
+using System.Threading;
+using Alnotor.Warehouse.Compact.Exchanging;
+
+namespace Alnotor.Warehouse.Compact.Services
+{
+  /// <summary>Periodic exchange of the open base (every 15 minutes).</summary>
+  public static class ExchangeIntentService
+  {
+    private static Timer _timer;
+
+    public static void CheckStart()
+    {
+      if (_timer == null)
+        _timer = new Timer(_ => MainExchangerSingleton.Current.Exchange(), null, TimeSpan.FromMinutes(15), TimeSpan.FromMinutes(15));
+    }
+  }
+}

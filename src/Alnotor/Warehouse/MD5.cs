@@ -1,0 +1,19 @@
+using System;
+using System.Text;
+
+namespace Alnotor.Warehouse
+{
+  /// <summary>Passwords are stored as lowercase MD5 hex of their UTF-8 bytes.</summary>
+  public static class MD5
+  {
+    public static string Get(string text)
+    {
+      return Convert.ToHexString(System.Security.Cryptography.MD5.HashData(Encoding.UTF8.GetBytes(text))).ToLowerInvariant();
+    }
+
+    public static bool IsMD5FromEmptyString(string hash)
+    {
+      return string.Equals(hash, Get(""), StringComparison.OrdinalIgnoreCase);
+    }
+  }
+}

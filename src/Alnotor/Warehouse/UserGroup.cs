@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Alnotor.Warehouse
+{
+  public class UserGroup
+  {
+    public string Id { get; set; }
+    public string Name { get; set; }
+    /// <summary>Operation run after a user of the group logs in.</summary>
+    public string OnStartHandlerName { get; set; }
+    public List<DocumentType> DocumentTypes { get; } = new List<DocumentType>();
+
+    public List<DocumentType> GetDocumentTypes(bool hideDemo)
+    {
+      return DocumentTypes.Where(t => !hideDemo || !t.Demo).ToList();
+    }
+  }
+}
