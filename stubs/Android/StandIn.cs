@@ -157,8 +157,19 @@ namespace Android.StandIn
       (Width, Height) = (options.Width, options.Height);
       foreach (var d in new[] { "sdcard", "data/shared_prefs", "system" })
         Directory.CreateDirectory(Path.Combine(options.Folder, d));
-      launcher = Directory.GetFiles(AppContext.BaseDirectory, "*.dll").Select(f => Assembly.Load(AssemblyName.GetAssemblyName(f)))
-        .Where(a => a.GetReferencedAssemblies().Any(r => r.Name == "Mono.Android")).SelectMany(a => a.GetTypes())
+      Assembly Load(string file)
+      {
+        try
+        {
+          return Assembly.Load(AssemblyName.GetAssemblyName(file));
+        }
+        catch (Exception)
+        {
+          return null; // not an assembly of this runtime (e.g. a test adapter)
+        }
+      }
+      launcher = Directory.GetFiles(AppContext.BaseDirectory, "*.dll").Select(Load)
+        .Where(a => a != null && a.GetReferencedAssemblies().Any(r => r.Name == "Mono.Android")).SelectMany(a => a.GetTypes())
         .First(t => t.IsSubclassOf(typeof(Activity)) && t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
       var app = launcher.Assembly;
       types = app.GetTypes();

@@ -59,7 +59,10 @@ namespace Alnotor.Warehouse.Compact
         if (user.CheckPassword(password.Text))
           LogIn(user);
         else
+        {
+          password.Text = "";
           MessageBox.Show(LR.Get("Неверный пароль."));
+        }
       });
     }
 
