@@ -103,6 +103,7 @@ namespace Launch
           default: Console.WriteLine("[input] unknown: " + line); break;
         }
       }
+      Thread.Sleep(1000); // the screens that the last lines bring
       Device.Quit();
     }
   }

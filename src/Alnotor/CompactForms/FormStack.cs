@@ -15,6 +15,9 @@ namespace Alnotor.CompactForms
 
     public static MainActivity OwnerForm { get; set; }
 
+    /// <summary>Activity на переднем плане (её ставит каждая activity в OnResume): владелец сообщений без владельца.</summary>
+    public static Android.App.Activity CurrentActivity { get; set; }
+
     public static DisplayMetrics DisplayMetrics { get; private set; }
 
     public static int StackCount => Forms.Count;

@@ -86,6 +86,13 @@ namespace Alnotor.CompactForms
     {
     }
 
+    protected override void OnResume()
+    {
+      base.OnResume();
+      FormStack.CurrentActivity = this;
+      CrashDetect.CrashDetector.MarkRunning(this);
+    }
+
     protected bool CheckHavePermission(string permission) => ContextCompat.CheckSelfPermission(this, permission) == Permission.Granted;
 
     protected void CheckAndRequestPermissions(string[] permissions, Action onGranted, Action onDenied, bool first)

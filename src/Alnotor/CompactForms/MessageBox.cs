@@ -23,7 +23,7 @@ namespace Alnotor.CompactForms
     YesNoCancel
   }
 
-  /// <summary>Сообщение поверх окна activity. Без обработчика вне главного потока ждёт ответа.</summary>
+  /// <summary>Сообщение поверх окна activity. Без владельца и обработчика вне главного потока ждёт ответа.</summary>
   public static class MessageBox
   {
     public static void Show(string text, string caption = null) => ShowCore(null, text, caption, MessageBoxButtons.OK, null, null);
@@ -43,10 +43,10 @@ namespace Alnotor.CompactForms
         : buttons == MessageBoxButtons.YesNo ? new[] { LR.Get("Да"), LR.Get("Нет") }
         : new[] { LR.Get("Да"), LR.Get("Нет"), LR.Get("Отмена") });
       var results = buttons == MessageBoxButtons.OK ? new[] { DialogResult.OK } : new[] { DialogResult.Yes, DialogResult.No, DialogResult.Cancel };
-      var answered = callback == null && !FormStack.IsMainThread ? new ManualResetEventSlim() : null;
+      var answered = callback == null && owner == null && !FormStack.IsMainThread ? new ManualResetEventSlim() : null;
       FormStack.InvokeIfNeeded(() =>
       {
-        var target = owner ?? FormStack.OwnerForm;
+        var target = owner ?? FormStack.CurrentActivity ?? FormStack.OwnerForm;
         var box = CreateOverlay(target, caption, new TextBlock(target) { Text = text });
         for (int i = 0; i < texts.Length; i++)
         {

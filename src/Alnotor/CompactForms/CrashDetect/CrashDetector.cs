@@ -17,11 +17,17 @@ namespace Alnotor.CompactForms.CrashDetect
     /// <summary>Была ли метка от прошлого запуска; ставит её для текущего.</summary>
     public static bool IsCrashedPreviously(Context context)
     {
+      bool crashed = File.Exists(Marker(context));
+      MarkRunning(context);
+      return crashed;
+    }
+
+    /// <summary>Приложение работает: метка стоит, пока оно не закроется штатно.</summary>
+    internal static void MarkRunning(Context context)
+    {
       var marker = Marker(context);
-      bool crashed = File.Exists(marker);
       Directory.CreateDirectory(Path.GetDirectoryName(marker));
       File.WriteAllText(marker, "");
-      return crashed;
     }
 
     public static void OnApplicationClosing(Context context) => File.Delete(Marker(context));

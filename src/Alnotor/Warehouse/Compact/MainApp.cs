@@ -220,7 +220,7 @@ namespace Alnotor.Warehouse.Compact
     private static bool IsForceAuthorized()
     {
       string pwd = BarcodeLoginForm.ForceAuthPwd;
-      return !string.IsNullOrEmpty(pwd) && Environment.Users.Any(u => string.Equals(u.Password, MD5.Get(pwd), StringComparison.OrdinalIgnoreCase));
+      return !string.IsNullOrEmpty(pwd) && Environment.Users.Any(u => u.Name == BarcodeLoginForm.ForceAuthUser && u.CheckPassword(pwd));
     }
 
     /// <summary>The document another app passed in goes into the open base's documents.</summary>

@@ -25,6 +25,12 @@ namespace Alnotor.Warehouse.Compact
       Created.Set();
     }
 
+    protected override void OnResume()
+    {
+      base.OnResume();
+      Alnotor.CompactForms.FormStack.CurrentActivity = this;
+    }
+
     /// <summary>Показывает текст на живом экране загрузки; false, если его нет.</summary>
     public static bool SetMessage(string text)
     {

@@ -19,14 +19,16 @@ namespace Alnotor.Warehouse.Compact.Plugins
 
     public static PluginBarcodeMobileComputer ConnectPluginMobileComputer(string intentName)
     {
-      return new PluginBarcodeMobileComputer(Common.Context.StartService(new Intent(intentName)) != null);
+      var intent = new Intent(intentName);
+      var found = Common.Context.PackageManager.QueryIntentServices(intent, PackageInfoFlags.Services);
+      if (found.Count > 0)
+        intent.SetComponent(new ComponentName(found[0].ServiceInfo.PackageName, found[0].ServiceInfo.Name));
+      return new PluginBarcodeMobileComputer(found.Count > 0 && Common.Context.StartService(intent) != null);
     }
 
     /// <summary>null, если службы с таким действием нет или она не запустилась.</summary>
     public static PluginBarcodeMobileComputer ConnectPluginMobileComputerByIntent(string intentAction)
     {
-      if (Common.Context.PackageManager.QueryIntentServices(new Intent(intentAction), PackageInfoFlags.Services).Count == 0)
-        return null;
       var comp = ConnectPluginMobileComputer(intentAction);
       return comp.WaitForConnection(TimeSpan.Zero) ? comp : null;
     }

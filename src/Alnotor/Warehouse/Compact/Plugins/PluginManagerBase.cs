@@ -16,9 +16,12 @@ namespace Alnotor.Warehouse.Compact.Plugins
 
     public static string PluginsAssetsDir => "Plugins";
 
+    /// <summary>Установлен ли плагин: его служба отвечает на действие или названа им (даже отключённая).</summary>
     public static bool FindPlugins(string intentName)
     {
-      if (Common.Context.PackageManager.QueryIntentServices(new Intent(intentName), PackageInfoFlags.Services).Count > 0)
+      var pm = Common.Context.PackageManager;
+      if (pm.QueryIntentServices(new Intent(intentName), PackageInfoFlags.Services).Count > 0
+        || pm.GetInstalledPackages(PackageInfoFlags.Services).Any(p => p.Services != null && p.Services.Any(s => s.Name == intentName)))
         return true;
       if (!_notFound.Contains(intentName))
         _notFound.Add(intentName);
