@@ -84,6 +84,7 @@ namespace Alnotor.Warehouse.Compact
     {
       Context = activity;
       Directory.CreateDirectory(PathConfiguration.MainPath);
+      InitLogger(activity);
     }
 
     public static bool StartupInitialize()
