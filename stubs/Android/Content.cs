@@ -67,7 +67,7 @@ namespace Android.Content
     public ComponentName StartService(Intent service) => Device.StartService(service);
     public ComponentName StartForegroundService(Intent service) => Device.StartService(service);
     public bool StopService(Intent service) => Device.StopService(service);
-    public void SendBroadcast(Intent intent) => Looper.MainLooper.Post(() => Device.Deliver(intent));
+    public void SendBroadcast(Intent intent) => Device.Send(intent);
     public void SendBroadcast(Intent intent, string receiverPermission) => SendBroadcast(intent);
     public void UnregisterReceiver(BroadcastReceiver receiver) => Device.Unregister(receiver);
 

@@ -257,7 +257,12 @@ namespace Android.StandIn
     public static bool Back() => Key(Keycode.Back);
     public static void Rotate() => OnMain(() => Turn(Width <= Height));
     public static void Broadcast(Intent intent) => OnMain(() => Deliver(intent));
-    public static void Quit() => Exit(0);
+    /// <summary>The user leaves the app (it pauses) and ends it.</summary>
+    public static void Quit() => OnMain(() =>
+    {
+      Top?.Pause();
+      Exit(0);
+    });
 
     /// <summary>Pauses the top activity, saves the bottom one's instance state into system/state.xml and exits 0.</summary>
     public static void Home() => OnMain(() =>
@@ -509,6 +514,15 @@ namespace Android.StandIn
       }
       if (n == 0)
         Print("[broadcast] " + i.Action + i.Extras?.Line());
+    }
+
+    /// <summary>Queued for the app's own receivers; one none of them takes leaves the app at once (it arrives even if the app ends now).</summary>
+    internal static void Send(Intent i)
+    {
+      if ((i.Component?.PackageName ?? i.Package ?? Package) == Package && (Snap(receivers).Any(x => i.Component == null && x.F.HasAction(i.Action)) || ManifestReceivers(i).Any()))
+        Looper.MainLooper.Post(() => Deliver(i));
+      else
+        Deliver(i);
     }
 
     static ServiceInfo Installed(Intent i) => i.Component == null && i.Package == null && Options.Sdk >= 21

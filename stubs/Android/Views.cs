@@ -455,7 +455,7 @@ namespace Android.Widget
   public class TextView(Context context) : View(context)
   {
     string text, hint;
-    float size = 14 * Device.Density;
+    float size = 16 * Device.Density; // the theme's body text
     public InputTypes InputType { get; set; }
     public GravityFlags Gravity { get; set; }
     public void SetTextSize(ComplexUnitType unit, float size) => this.size = unit == ComplexUnitType.Px ? size : size * Device.Density;
@@ -487,12 +487,14 @@ namespace Android.Widget
       }
     }
 
+    /// <summary>A size other than the theme's is printed after each line: `text {20sp}`.</summary>
     internal override void Draw(List<string> lines, List<View> shown)
     {
+      var mark = size == 16 * Device.Density ? "" : " {" + MathF.Round(size / Device.Density, 1) + "sp}";
       if (!Clickable && !(this is Button))
-        lines.AddRange(Text.Split('\n').Select(s => s.TrimEnd('\r')).Where(s => s.Trim() != ""));
+        lines.AddRange(Text.Split('\n').Select(s => s.TrimEnd('\r')).Where(s => s.Trim() != "").Select(s => s + mark));
       else if (Text != "")
-        lines.Add("[" + Text.Replace('\n', ' ') + "]");
+        lines.Add("[" + Text.Replace('\n', ' ') + "]" + mark);
     }
   }
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Android.App;
 using Android.Views;
 
 namespace Alnotor.CompactForms
@@ -41,10 +40,10 @@ namespace Alnotor.CompactForms
       }
     }
 
-    /// <summary>Текст виден: все родители видимы вплоть до окна его activity.</summary>
+    /// <summary>Текст виден: все родители видимы вплоть до окна activity на экране (сообщение могло перейти в другое окно).</summary>
     private static bool IsShown(View view)
     {
-      var decor = (view.Context as Activity)?.Window.DecorView;
+      var decor = FormStack.CurrentActivity?.Window.DecorView;
       for (var v = view; v != null; v = v.Parent as View)
       {
         if (v.Visibility != ViewStates.Visible)

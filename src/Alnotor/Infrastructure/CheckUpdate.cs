@@ -42,6 +42,9 @@ namespace Alnotor.Infrastructure
         {
           var root = XElement.Parse(ManagerService.GetService("http://" + serverAddress).GetText("update/update.xml"));
           var app = Describe(root, serverAddress);
+          // The main activity listens only while resumed (the splash may still be in front).
+          for (int i = 0; i < 300 && UpdateAvailable == null; i++)
+            Thread.Sleep(100);
           if (app.Version > new Version(MainApp.ProgramVersion))
           {
             string skipped = Android.Preferences.PreferenceManager.GetDefaultSharedPreferences(MainApp.Context)

@@ -17,7 +17,21 @@ namespace Alnotor.Infrastructure
       get { return AltHosts.Any(); }
     }
 
+    /// <summary>A malformed link: the error is logged and thrown.</summary>
     public static MSConnectionString Parse(string url)
+    {
+      try
+      {
+        return ParseUri(url);
+      }
+      catch (Exception ex)
+      {
+        Log.Write(string.Format(LR.Get("Неверная ссылка на базу {0}:"), url), ex);
+        throw;
+      }
+    }
+
+    private static MSConnectionString ParseUri(string url)
     {
       var uri = new Uri(url);
       string id = uri.AbsolutePath.Trim('/');

@@ -54,7 +54,7 @@ namespace Alnotor.Warehouse
       foreach (var e in root.Elements("Operation"))
       {
         var o = new Operation { Name = A(e, "Name") };
-        o.Actions.AddRange(e.Elements("Action").Select(a => new Action { Type = A(a, "Type"), Text = A(a, "Text"), UserId = A(a, "User") }));
+        o.Actions.AddRange(e.Elements("Action").Select(a => new Action { Type = A(a, "Type"), Text = A(a, "Text"), UserId = A(a, "User"), AppId = A(a, "App") }));
         operations.Add(o);
       }
       Warehouses = warehouses;

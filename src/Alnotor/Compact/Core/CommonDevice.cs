@@ -5,7 +5,18 @@ namespace Alnotor.Compact.Core
   /// <summary>Устройство, на котором работает приложение.</summary>
   public static class CommonDevice
   {
-    public static MobileComputer Current { get; set; }
+    private static MobileComputer _current;
+
+    public static MobileComputer Current
+    {
+      get { return _current; }
+      set
+      {
+        _current = value;
+        if (value != null)
+          Log.Write("Device: " + value.GetType().Name);
+      }
+    }
 
     /// <summary>Освобождает сканер; само устройство остаётся (для ExitLockMode).</summary>
     public static void DisposeAll()

@@ -35,6 +35,7 @@ namespace Alnotor.Warehouse.Compact
             session["EndApp"] = true;
             break;
           case "ChangeApp":
+            session["forceSelectAppId"] = action.AppId;
             session["ChangeApp"] = true;
             session["EndApp"] = true;
             break;

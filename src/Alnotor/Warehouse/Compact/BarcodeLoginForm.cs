@@ -17,9 +17,8 @@ namespace Alnotor.Warehouse.Compact
 
     protected override void OnLoad()
     {
-      Text = LR.Get("Вход");
       FormStack.Session["currentUser"] = null;
-      if (IsForceAuth)
+      if (IsForceAuth) // the title stays the one BaseForm set: the brand or "Авторизация"
       {
         var name = AddEdit(LR.Get("Пользователь:"));
         var password = AddEdit(LR.Get("Пароль:"), true);
@@ -31,6 +30,7 @@ namespace Alnotor.Warehouse.Compact
         });
         return;
       }
+      Text = LR.Get("Вход");
       FormStack.OwnerForm.BarcodeSender.Scan += OnScan;
       ShowUsers();
     }

@@ -2146,7 +2146,7 @@ namespace Alnotor.Warehouse.Compact
           var f = lst.FindById(idBase);
           if (f != null && !Alnotor.Warehouse.Compact.Config.Config.Instance.IsAppFiltered(f))
           {
-            CallSelectApp(f, callback);
+            RunApp(f);
             return;
           }
         }

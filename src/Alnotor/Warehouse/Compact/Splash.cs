@@ -31,6 +31,14 @@ namespace Alnotor.Warehouse.Compact
       Alnotor.CompactForms.FormStack.CurrentActivity = this;
     }
 
+    /// <summary>Ссылки в сообщениях поверх экрана загрузки (как в BaseForm).</summary>
+    public override bool DispatchTouchEvent(Android.Views.MotionEvent ev)
+    {
+      var result = base.DispatchTouchEvent(ev);
+      Alnotor.CompactForms.TextMarkup.OnGlobalTouchEvent(ev);
+      return result;
+    }
+
     /// <summary>Показывает текст на живом экране загрузки; false, если его нет.</summary>
     public static bool SetMessage(string text)
     {
@@ -44,8 +52,17 @@ namespace Alnotor.Warehouse.Compact
     public static void Close(bool flag)
     {
       var splash = _instance;
-      if (splash != null && !splash.IsFinishing)
-        splash.Finish();
+      if (splash == null || splash.IsFinishing)
+        return;
+      // вопрос, оставшийся на экране загрузки, переходит в главное окно
+      var decor = splash.Window.DecorView;
+      for (int i = decor.ChildCount - 1; i > 0; i--)
+        if (decor.GetChildAt(i) is Android.Views.ViewGroup box && box.GetChildAt(box.ChildCount - 1) is Button)
+        {
+          decor.RemoveView(box);
+          Alnotor.CompactForms.FormStack.OwnerForm.Window.DecorView.AddView(box);
+        }
+      splash.Finish();
     }
 
     /// <summary>Ждёт (до 10 с) создания экрана загрузки и возвращает последний созданный.</summary>
