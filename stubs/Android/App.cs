@@ -60,8 +60,17 @@ namespace Android.App
     public bool IsFinishing { get; private set; }
     public void SetContentView(View view) => Window.SetContent(view);
     public void RequestPermissions(string[] permissions, int requestCode) => Device.RequestPermissions(this, permissions, requestCode);
-    public void StartLockTask() => Device.Print("[locktask] on");
-    public void StopLockTask() => Device.Print("[locktask] off");
+    public void StartLockTask() => LockTask(true);
+    public void StopLockTask() => LockTask(false);
+
+    static bool locked;
+
+    /// <summary>The task is pinned once; pinning it again changes nothing.</summary>
+    static void LockTask(bool on)
+    {
+      if (locked != on)
+        Device.Print("[locktask] " + ((locked = on) ? "on" : "off"));
+    }
 
     public ScreenOrientation RequestedOrientation
     {

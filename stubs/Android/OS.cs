@@ -39,7 +39,6 @@ namespace Android.OS
     internal Bundle(Dictionary<string, object> map) { Map = new Dictionary<string, object>(map); }
     T Get<T>(string key, T def) => Map.TryGetValue(key, out var v) && v is T t ? t : def;
     public bool ContainsKey(string key) => Map.ContainsKey(key);
-    public ICollection<string> KeySet() => Map.Keys;
     public bool GetBoolean(string key) => Get(key, false);
     public bool GetBoolean(string key, bool defaultValue) => Get(key, defaultValue);
     public string GetString(string key) => Get<string>(key, null);
@@ -187,7 +186,6 @@ namespace Android.Util
   {
     public static int Debug(string tag, string msg) => Device.Logcat('D', tag, msg);
     public static int Info(string tag, string msg) => Device.Logcat('I', tag, msg);
-    public static int Warn(string tag, string msg) => Device.Logcat('W', tag, msg);
     public static int Error(string tag, string msg) => Device.Logcat('E', tag, msg);
   }
 }

@@ -251,7 +251,6 @@ namespace Android.Views
     public View(Context context) { Context = context; }
     public Context Context { get; }
     public int Id { get; set; } = -1;
-    public object Tag { get; set; }
     public IViewParent Parent { get; internal set; }
     public Drawable Background { get; set; }
     public string ContentDescription { get; set; }
@@ -461,12 +460,6 @@ namespace Android.Widget
     public void SetTextSize(ComplexUnitType unit, float size) => this.size = unit == ComplexUnitType.Px ? size : size * Device.Density;
     public void SetTypeface(Typeface tf, TypefaceStyle style) { }
 
-    public float TextSize
-    {
-      get => size;
-      set => size = value * Device.Density;
-    }
-
     public string Text
     {
       get => text ?? "";
@@ -515,8 +508,6 @@ namespace Android.Widget
   {
     public Drawable Drawable { get; private set; }
     public void SetImageBitmap(Bitmap bm) => Drawable = new BitmapDrawable(bm);
-    public void SetImageDrawable(Drawable drawable) => Drawable = drawable;
-    public void SetImageResource(int resId) => Drawable = new BitmapDrawable(BitmapFactory.DecodeResource(Context.Resources, resId));
   }
 }
 
@@ -530,15 +521,11 @@ namespace Android.Graphics
 
   public struct Color
   {
-    public Color(int r, int g, int b) : this(r, g, b, 255) { }
-
     readonly int argb;
-    public Color(int r, int g, int b, int a) { argb = a << 24 | r << 16 | g << 8 | b; }
+    public Color(int r, int g, int b) { argb = 255 << 24 | r << 16 | g << 8 | b; }
     public int ToArgb() => argb;
     public static Color White => new Color(255, 255, 255);
     public static Color Black => new Color(0, 0, 0);
-    public static Color Transparent => new Color(0, 0, 0, 0);
-    public static Color Argb(int a, int r, int g, int b) => new Color(r, g, b, a);
   }
 
   /// <summary>Glyphs are not drawn, so a face has nothing to load.</summary>
@@ -604,7 +591,7 @@ namespace Android.Support.V4.Widget
 {
   using Android.Views;
 
-  /// <summary>Children with a gravity are drawers, printed only while open.</summary>
+  /// <summary>Children with a gravity are drawers: closed, so not printed (no drawer button is drawn to open them).</summary>
   public class DrawerLayout(Context context) : ViewGroup(context)
   {
     public new class LayoutParams(int width, int height, int gravity) : ViewGroup.LayoutParams(width, height)
@@ -612,19 +599,9 @@ namespace Android.Support.V4.Widget
       public int Gravity { get; set; } = gravity;
     }
 
-    bool open;
-    public bool IsDrawerOpen(int gravity) => open;
     public void AddDrawerListener(V7.App.ActionBarDrawerToggle listener) { }
-    public void OpenDrawer(int gravity) => Set(true);
-    public void CloseDrawers() => Set(false);
 
-    void Set(bool isOpen)
-    {
-      open = isOpen;
-      Device.Changed();
-    }
-
-    internal override IEnumerable<View> Order() => Kids().Where(c => open || !((c.LayoutParameters as LayoutParams)?.Gravity > 0));
+    internal override IEnumerable<View> Order() => Kids().Where(c => !((c.LayoutParameters as LayoutParams)?.Gravity > 0));
   }
 }
 
