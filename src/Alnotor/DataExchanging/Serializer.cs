@@ -6,7 +6,7 @@ using System.Xml.Linq;
 
 namespace Alnotor.DataExchanging
 {
-  /// <summary>Element name = public type of Alnotor.* in this assembly, attributes = its settable properties.</summary>
+  /// <summary>Имя элемента — открытый тип Alnotor.* этой сборки, атрибуты — его изменяемые свойства.</summary>
   public static class Serializer
   {
     public static object Deserialize(string text)

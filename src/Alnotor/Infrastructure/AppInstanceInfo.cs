@@ -8,7 +8,7 @@ using Alnotor.Warehouse;
 
 namespace Alnotor.Infrastructure
 {
-  /// <summary>A known base; the list lives in MainPath/Apps.xml.</summary>
+  /// <summary>Известная база; список хранится в MainPath/Apps.xml.</summary>
   public class AppInstanceInfo
   {
     public string Id { get; set; }
@@ -56,7 +56,7 @@ namespace Alnotor.Infrastructure
       Directory.CreateDirectory(info.DocumentsPath);
     }
 
-    /// <summary>Bases saved before; without needAll only those whose folder is still there.</summary>
+    /// <summary>Сохранённые ранее базы; без needAll — только те, чья папка ещё есть.</summary>
     public static AppInstanceInfoList SearchEarlyConnectedApps(bool needAll)
     {
       var list = new AppInstanceInfoList();

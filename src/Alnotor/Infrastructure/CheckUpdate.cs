@@ -12,7 +12,7 @@ using Alnotor.Warehouse.Compact;
 
 namespace Alnotor.Infrastructure
 {
-  /// <summary>Update check against http://server/update/update.xml and package downloads.</summary>
+  /// <summary>Проверка обновлений по http://server/update/update.xml и скачивание пакетов.</summary>
   public static class CheckUpdate
   {
     public class SoftwareVersionDescription
@@ -30,7 +30,7 @@ namespace Alnotor.Infrastructure
     public static event DownloadProgressChangedEventHandler DownloadProgress;
     public static event AsyncCompletedEventHandler DownloadComplete;
 
-    // DownloadProgressChangedEventArgs has no public constructor.
+    // У DownloadProgressChangedEventArgs нет открытого конструктора.
     private static readonly ConstructorInfo _progressCtor =
       typeof(DownloadProgressChangedEventArgs).GetConstructors(BindingFlags.NonPublic | BindingFlags.Instance)[0];
 
@@ -42,7 +42,7 @@ namespace Alnotor.Infrastructure
         {
           var root = XElement.Parse(ManagerService.GetService("http://" + serverAddress).GetText("update/update.xml"));
           var app = Describe(root, serverAddress);
-          // The main activity listens only while resumed (the splash may still be in front).
+          // Главная activity слушает, только пока активна (экран загрузки может быть ещё впереди).
           for (int i = 0; i < 300 && UpdateAvailable == null; i++)
             Thread.Sleep(100);
           if (app.Version > new Version(MainApp.ProgramVersion))

@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace Alnotor.Infrastructure
 {
-  /// <summary>A base link: scheme://host:port/&lt;base guid&gt;?alt=host2:port,host3:port</summary>
+  /// <summary>Ссылка на базу: scheme://host:port/&lt;guid базы&gt;?alt=host2:port,host3:port</summary>
   public class MSConnectionString
   {
     public string MainHost { get; private set; }
@@ -17,7 +17,7 @@ namespace Alnotor.Infrastructure
       get { return AltHosts.Any(); }
     }
 
-    /// <summary>A malformed link: the error is logged and thrown.</summary>
+    /// <summary>Неверная ссылка: ошибка пишется в журнал и выбрасывается.</summary>
     public static MSConnectionString Parse(string url)
     {
       try

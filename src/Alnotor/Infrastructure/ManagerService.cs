@@ -4,7 +4,7 @@ using System.Threading;
 
 namespace Alnotor.Infrastructure
 {
-  /// <summary>Client of a base's server (plain HTTP GETs).</summary>
+  /// <summary>Клиент сервера базы (простые HTTP GET).</summary>
   public class ManagerService
   {
     internal static readonly HttpClient Client = new HttpClient { Timeout = System.Threading.Timeout.InfiniteTimeSpan };
@@ -14,7 +14,7 @@ namespace Alnotor.Infrastructure
     public string AddressPort { get; private set; }
     public int Timeout { get; set; } = 10000;
 
-    /// <summary>url: http://host:port/&lt;base id&gt;</summary>
+    /// <summary>url: http://host:port/&lt;id базы&gt;</summary>
     public static ManagerService GetService(string url)
     {
       var uri = new Uri(url);
@@ -26,7 +26,7 @@ namespace Alnotor.Infrastructure
       return GetText(id + "/app.xml");
     }
 
-    /// <summary>GET of a path on the server; throws on failure.</summary>
+    /// <summary>GET пути на сервере; при ошибке исключение.</summary>
     public string GetText(string path)
     {
       using (var cts = new CancellationTokenSource(Timeout))

@@ -10,13 +10,13 @@ namespace Alnotor.Licensing
   public class LicenseInfo
   {
     public string Id { get; set; }
-    /// <summary>Updates are included until this date.</summary>
+    /// <summary>Обновления включены до этой даты.</summary>
     public DateTime? SupportUntilDate { get; set; }
   }
 
   public static class LicenseExpirationHelper
   {
-    /// <summary>Licences in MainPath/Licenses.xml whose update subscription has ended.</summary>
+    /// <summary>Лицензии из MainPath/Licenses.xml, у которых истекла подписка на обновления.</summary>
     public static List<LicenseInfo> GetOutdatedLicsIfAvailable()
     {
       string file = PathConfiguration.MainPath + "/Licenses.xml";

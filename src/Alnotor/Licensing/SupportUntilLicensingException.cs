@@ -2,7 +2,7 @@ using System;
 
 namespace Alnotor.Licensing
 {
-  /// <summary>An update was refused because the licence's update subscription has ended.</summary>
+  /// <summary>Обновление невозможно: подписка лицензии на обновления истекла.</summary>
   public class SupportUntilLicensingException : Exception
   {
     public SupportUntilLicensingException(string message) : base(message)

@@ -6,7 +6,7 @@ namespace Alnotor.Warehouse
     public string Type { get; set; }
     public string Text { get; set; }
     public string UserId { get; set; }
-    /// <summary>ChangeApp: the base to open instead of the list.</summary>
+    /// <summary>ChangeApp: база, открываемая вместо списка.</summary>
     public string AppId { get; set; }
 
     public bool Interactive

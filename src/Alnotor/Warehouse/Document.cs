@@ -2,7 +2,7 @@ using System.Xml.Linq;
 
 namespace Alnotor.Warehouse
 {
-  /// <summary>A document: &lt;Document Id="…" DocumentTypeName="…"&gt;…&lt;/Document&gt;.</summary>
+  /// <summary>Документ: &lt;Document Id="…" DocumentTypeName="…"&gt;…&lt;/Document&gt;.</summary>
   public class Document
   {
     internal XElement Xml { get; }

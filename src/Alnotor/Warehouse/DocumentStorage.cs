@@ -6,7 +6,7 @@ using Alnotor.Warehouse.Compact;
 
 namespace Alnotor.Warehouse
 {
-  /// <summary>Document types of the user's group and documents in &lt;DocumentsPath&gt;/&lt;Id&gt;.xml of the open base.</summary>
+  /// <summary>Типы документов группы пользователя и документы открытой базы в &lt;DocumentsPath&gt;/&lt;Id&gt;.xml.</summary>
   public static class DocumentStorage
   {
     public static List<DocumentType> Descriptions { get; private set; } = new List<DocumentType>();
@@ -23,7 +23,7 @@ namespace Alnotor.Warehouse
       return new Document(new XElement("Document")) { Id = Guid.NewGuid().ToString(), DocumentTypeName = type.Name };
     }
 
-    /// <summary>The saved document, or null when there is none.</summary>
+    /// <summary>Сохранённый документ или null, если его нет.</summary>
     public static Document Load(string id)
     {
       string file = FileOf(id);

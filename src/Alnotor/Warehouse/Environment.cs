@@ -5,7 +5,7 @@ using System.Xml.Linq;
 
 namespace Alnotor.Warehouse
 {
-  /// <summary>The open base's configuration (&lt;ConfigurationPath&gt;/Configuration.xml).</summary>
+  /// <summary>Конфигурация открытой базы (&lt;ConfigurationPath&gt;/Configuration.xml).</summary>
   public static class Environment
   {
     private static string _onStart, _onLogin, _onExit;

@@ -3,7 +3,7 @@ using System.Text;
 
 namespace Alnotor.Warehouse
 {
-  /// <summary>Passwords are stored as lowercase MD5 hex of their UTF-8 bytes.</summary>
+  /// <summary>Пароли хранятся как MD5 их байтов UTF-8 (hex, строчными).</summary>
   public static class MD5
   {
     public static string Get(string text)

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace Alnotor.Warehouse
 {
-  /// <summary>A configured handler: a named list of actions.</summary>
+  /// <summary>Настроенный обработчик: именованный список действий.</summary>
   public class Operation
   {
     public string Name { get; set; }

@@ -7,7 +7,7 @@ namespace Alnotor.Warehouse
   {
     public string Id { get; set; }
     public string Name { get; set; }
-    /// <summary>MD5 hex of the password, or empty.</summary>
+    /// <summary>MD5 пароля (hex) или пусто.</summary>
     public string Password { get; set; }
     public string Barcode { get; set; }
     public string GroupId { get; set; }

@@ -7,7 +7,7 @@ namespace Alnotor.Warehouse
   {
     public string Id { get; set; }
     public string Name { get; set; }
-    /// <summary>Operation run after a user of the group logs in.</summary>
+    /// <summary>Операция, выполняемая после входа пользователя группы.</summary>
     public string OnStartHandlerName { get; set; }
     public List<DocumentType> DocumentTypes { get; } = new List<DocumentType>();
 

@@ -3,7 +3,7 @@ using System.Xml.Linq;
 
 namespace Alnotor.Warehouse.Compact
 {
-  /// <summary>Client settings file: sections are elements of the root, keys their attributes.</summary>
+  /// <summary>Файл настроек клиента: секции — элементы корня, ключи — их атрибуты.</summary>
   public class ConfigurationDocument
   {
     private readonly XElement _root;
@@ -16,7 +16,7 @@ namespace Alnotor.Warehouse.Compact
       _root = File.Exists(fileName) ? XElement.Load(fileName) : new XElement("Settings");
     }
 
-    /// <summary>Never null: a missing section reads as empty.</summary>
+    /// <summary>Никогда не null: отсутствующая секция читается как пустая.</summary>
     public ConfigurationSection this[string section]
     {
       get { return new ConfigurationSection(_root, section); }

@@ -13,7 +13,7 @@ namespace Alnotor.Warehouse.Compact
       _name = name;
     }
 
-    /// <summary>Null when absent; setting null removes the key.</summary>
+    /// <summary>null, если ключа нет; присвоение null удаляет ключ.</summary>
     public string this[string key]
     {
       get

@@ -1,6 +1,6 @@
 namespace Alnotor.Warehouse.Compact
 {
-  /// <summary>Link to a remote debug panel while android/debug is on; no such panel exists here, so it never connects.</summary>
+  /// <summary>Связь с удалённой панелью отладки при включённом android/debug; такой панели здесь нет, поэтому она не подключается.</summary>
   public class DebuggerConnection
   {
     public bool IsPanelConnected

@@ -12,7 +12,7 @@ using Android.OS;
 
 namespace Alnotor.Warehouse.Compact
 {
-  /// <summary>State of the running app: settings, the open base, user and warehouse.</summary>
+  /// <summary>Состояние работающего приложения: настройки, открытая база, пользователь и склад.</summary>
   public static class MainApp
   {
     private static ConfigurationDocument _configuration;
@@ -26,10 +26,10 @@ namespace Alnotor.Warehouse.Compact
     public static AppInstanceInfo CurrentApp { get; set; }
     public static User CurrentUser { get; set; }
     public static Warehouse CurrentWarehouse { get; set; }
-    /// <summary>Why the last StartupInitialize or SelectApp failed.</summary>
+    /// <summary>Почему не удались последние StartupInitialize или SelectApp.</summary>
     public static string LastError { get; private set; }
 
-    /// <summary>Client settings, MainPath/Settings.xml.</summary>
+    /// <summary>Настройки клиента, MainPath/Settings.xml.</summary>
     public static ConfigurationDocument Configuration
     {
       get { return _configuration ?? (_configuration = new ConfigurationDocument(PathConfiguration.MainPath + "/Settings.xml")); }
@@ -129,7 +129,7 @@ namespace Alnotor.Warehouse.Compact
       }
     }
 
-    /// <summary>The Bluetooth scanner may have been switched while the app was in the background.</summary>
+    /// <summary>Bluetooth-сканер мог быть переключён, пока приложение было в фоне.</summary>
     public static void Resume()
     {
       UpdateBTScannerStatus();
@@ -140,13 +140,13 @@ namespace Alnotor.Warehouse.Compact
       Controls.BottomBar.Current?.SetScannerStatus(FormStack.OwnerForm.IsBluetoothScannerEnabled);
     }
 
-    /// <summary>Makes a file visible over USB.</summary>
+    /// <summary>Делает файл видимым по USB.</summary>
     public static void NotifyFileChanged(string path)
     {
       MediaScannerConnection.ScanFile(Context, new[] { path }, null, null);
     }
 
-    /// <summary>The base to open without asking: Session["AppId"], else the last opened one.</summary>
+    /// <summary>База, открываемая без вопроса: Session["AppId"], иначе последняя открытая.</summary>
     public static AppInstanceInfo GetAppInfo()
     {
       string id = FormStack.Session.GetString("AppId");
@@ -158,7 +158,7 @@ namespace Alnotor.Warehouse.Compact
       return info == null || Config.Config.Instance.IsAppFiltered(info) ? null : info;
     }
 
-    /// <summary>Brings a base with a server up to date: app.xml and Configuration.xml. On failure the info comes back unchanged.</summary>
+    /// <summary>Обновляет базу с сервером: app.xml и Configuration.xml. При ошибке сведения возвращаются без изменений.</summary>
     public static AppInstanceInfo RefreshAppInfo(AppInstanceInfo info, bool silent)
     {
       if (string.IsNullOrEmpty(info.MSServerAddress))
@@ -186,7 +186,7 @@ namespace Alnotor.Warehouse.Compact
       }
     }
 
-    /// <summary>Opens a base: loads its configuration and makes it current. UnauthorizedAccessException: the base wants a force authorization first.</summary>
+    /// <summary>Открывает базу: загружает её конфигурацию и делает текущей. UnauthorizedAccessException: база сначала требует принудительной авторизации.</summary>
     public static void SelectApp(AppInstanceInfo info, Action<bool> callback, bool quick)
     {
       try
@@ -224,7 +224,7 @@ namespace Alnotor.Warehouse.Compact
       return !string.IsNullOrEmpty(pwd) && Environment.Users.Any(u => u.Name == BarcodeLoginForm.ForceAuthUser && u.CheckPassword(pwd));
     }
 
-    /// <summary>The document another app passed in goes into the open base's documents.</summary>
+    /// <summary>Документ, переданный другим приложением, сохраняется в документы открытой базы.</summary>
     private static void SaveIntentDocument()
     {
       IsIntentWithDocument = false;
@@ -243,7 +243,7 @@ namespace Alnotor.Warehouse.Compact
       }
     }
 
-    /// <summary>Answers the app that started this one: a broadcast of Session["IntentReply"] with the document.</summary>
+    /// <summary>Отвечает запустившему приложению: широковещательное сообщение Session["IntentReply"] с документом.</summary>
     public static void ReplyToCaller()
     {
       string action = FormStack.Session.GetString("IntentReply");

@@ -5,7 +5,7 @@ using Alnotor.Infrastructure;
 
 namespace Alnotor.Warehouse.Compact.Config
 {
-  /// <summary>The app's own settings: Assets/AppSettings.xml.</summary>
+  /// <summary>Собственные настройки приложения: Assets/AppSettings.xml.</summary>
   public class Config
   {
     private static Config _instance;
@@ -15,7 +15,7 @@ namespace Alnotor.Warehouse.Compact.Config
       get { return _instance ?? (_instance = Load()); }
     }
 
-    /// <summary>App type of this build; bases of another type are filtered out.</summary>
+    /// <summary>Тип приложения этой сборки; базы другого типа отфильтровываются.</summary>
     public string AppTypeId { get; private set; }
     public bool NeedDeviceId { get; private set; }
     public bool NeedExtractDemo { get; private set; }
@@ -30,7 +30,7 @@ namespace Alnotor.Warehouse.Compact.Config
       _instance = Load();
     }
 
-    /// <summary>Copies the demo base from the assets to MainPath/Documents/Demo and registers it.</summary>
+    /// <summary>Копирует демо-базу из ресурсов в MainPath/Documents/Demo и регистрирует её.</summary>
     public static void ExtractDemoConfig()
     {
       string dir = PathConfiguration.MainPath + "/Documents/Demo";
@@ -61,7 +61,7 @@ namespace Alnotor.Warehouse.Compact.Config
       }
     }
 
-    // Application.Context: Config is read before the activity sets Common.Context.
+    // Application.Context: Config читается до того, как activity установит Common.Context.
     private static Stream Open(string asset)
     {
       return Android.App.Application.Context.Assets.Open(asset);

@@ -6,7 +6,7 @@ using Alnotor.Warehouse.Compact.Controls;
 
 namespace Alnotor.Warehouse.Compact.Exchanging
 {
-  /// <summary>Background update of the open base from its server.</summary>
+  /// <summary>Фоновое обновление открытой базы с её сервера.</summary>
   public class MainExchangerSingleton
   {
     private bool _showProgress;
@@ -14,7 +14,7 @@ namespace Alnotor.Warehouse.Compact.Exchanging
 
     public static MainExchangerSingleton Current { get; } = new MainExchangerSingleton();
 
-    /// <summary>From now on the exchange shows its progress on the bottom bar.</summary>
+    /// <summary>С этого момента обмен показывает ход на нижней панели.</summary>
     public void InitExchangeProgressDisplay()
     {
       _showProgress = true;

@@ -4,7 +4,7 @@ using Alnotor.Warehouse.Compact.Exchanging;
 
 namespace Alnotor.Warehouse.Compact.Services
 {
-  /// <summary>Periodic exchange of the open base (every 15 minutes).</summary>
+  /// <summary>Периодический обмен открытой базы (каждые 15 минут).</summary>
   public static class ExchangeIntentService
   {
     private static Timer _timer;
