@@ -141,6 +141,14 @@ namespace Alnotor.Warehouse.Compact.Tests
         .Send("key DpadCenter").WaitFor("[Сканировать]\n[end]");
     }
 
+    [Fact]
+    public void MissingPluginThatShipsWithTheAppIsInstalledFromItsAssets()
+    {
+      using var app = App.Start(Args("kaicom|k7"));
+      app.WaitFor("требуется скачать плагин").Send("tap Нет")
+        .WaitFor("Plugins/alnotor.com.plugin.kaicombarcodescanner.apk type=application/vnd.android.package-archive");
+    }
+
     /// <summary>A device folder whose preferences switch the Bluetooth scanner on.</summary>
     static string WithBluetoothScanner()
     {
