@@ -33,6 +33,24 @@ namespace Alnotor.Warehouse.Compact.Tests
       return folder;
     }
 
+    /// <summary>
+    /// A new device folder that knows one base, opened last: Apps.xml, Settings.xml (with the given sections) and,
+    /// unless null, the base's Configuration.xml in sdcard/Alnotor/Documents/&lt;id&gt;.
+    /// </summary>
+    public static string WithBase(string id, string name, string configuration, string server = "", string settings = "", string device = Permissions)
+    {
+      var folder = NewFolder(device);
+      var main = Path.Combine(folder, "sdcard", "Alnotor");
+      var path = Path.Combine(main, "Documents", id);
+      Directory.CreateDirectory(path);
+      File.WriteAllText(Path.Combine(main, "Apps.xml"), $"<Apps><AppInstanceInfo Id=\"{id}\" Name=\"{name}\" MSServerAddress=\"{server}\" " +
+        $"ConfigurationPath=\"{path}\" DocumentsPath=\"{path}/Docs\"/></Apps>");
+      File.WriteAllText(Path.Combine(main, "Settings.xml"), $"<Settings>{settings}<AppSettings LastAppId=\"{id}\"/></Settings>");
+      if (configuration != null)
+        File.WriteAllText(Path.Combine(path, "Configuration.xml"), configuration);
+      return folder;
+    }
+
     /// <summary>Starts on a new device folder with the permissions granted.</summary>
     public static App Start(params string[] args) => new App(NewFolder(), args);
 

@@ -11,20 +11,9 @@ namespace Alnotor.Warehouse.Compact.Tests
     const string Base = "16424009-0d26-4b98-97d9-ceccc1cb1935";
 
     /// <summary>A device whose only known base B has one user without password and a warehouse (plus Settings.xml content).</summary>
-    static string OwnBase(string server = "", string settings = "")
-    {
-      var folder = App.NewFolder();
-      var main = Path.Combine(folder, "sdcard", "Alnotor");
-      var path = Path.Combine(main, "Documents", "B");
-      Directory.CreateDirectory(path);
-      File.WriteAllText(Path.Combine(main, "Apps.xml"), $"<Apps><AppInstanceInfo Id=\"{Base}\" Name=\"Склад\" MSServerAddress=\"{server}\" " +
-        $"ConfigurationPath=\"{path}\" DocumentsPath=\"{path}/Docs\"/></Apps>");
-      File.WriteAllText(Path.Combine(main, "Settings.xml"), $"<Settings>{settings}<AppSettings LastAppId=\"{Base}\"/></Settings>");
-      if (server == "")
-        File.WriteAllText(Path.Combine(path, "Configuration.xml"), "<Configuration Name=\"Склад\"><Warehouse Id=\"1\" Name=\"Склад 1\"/>" +
-          "<UserGroup Id=\"g\" Name=\"Группа\"/><User Id=\"1\" Name=\"Оператор\" Password=\"\" Group=\"g\" Warehouses=\"1\"/></Configuration>");
-      return folder;
-    }
+    static string OwnBase(string server = "", string settings = "") => App.WithBase(Base, "Склад", server != "" ? null :
+      "<Configuration Name=\"Склад\"><Warehouse Id=\"1\" Name=\"Склад 1\"/><UserGroup Id=\"g\" Name=\"Группа\"/>" +
+      "<User Id=\"1\" Name=\"Оператор\" Password=\"\" Group=\"g\" Warehouses=\"1\"/></Configuration>", server, settings);
 
     static App Login(App app) => app.WaitFor("[Кладовщик]").Send("tap Кладовщик").WaitFor("[Войти]").Send("tap Войти").WaitFor("# Главное меню");
 
@@ -99,7 +88,7 @@ namespace Alnotor.Warehouse.Compact.Tests
     public void AnUncaughtExceptionIsLoggedThenRestartsWithAutorunElseFinishes(bool autoRun)
     {
       var folder = OwnBase();
-      var docs = Path.Combine(folder, "sdcard", "Alnotor", "Documents", "B", "Docs");
+      var docs = Path.Combine(folder, "sdcard", "Alnotor", "Documents", Base, "Docs");
       Directory.CreateDirectory(docs);
       File.WriteAllText(Path.Combine(docs, "bad.xml"), "<Document Id=\"bad\"");
       File.WriteAllText(Path.Combine(folder, "system", "state.xml"), $"<map><string name=\"OpenedDocumentId\">bad</string><string name=\"AppId\">{Base}</string>" +
@@ -133,7 +122,7 @@ namespace Alnotor.Warehouse.Compact.Tests
       var file = Path.Combine(server.Root, Base, "Configuration.xml");
       File.WriteAllText(file, File.ReadAllText(file).Replace("Центральный склад", "Новый склад"));
       app.Send("broadcast android.net.conn.CONNECTIVITY_CHANGE");
-      var local = Path.Combine(app.Sdcard, "Documents", "B", "Configuration.xml");
+      var local = Path.Combine(app.Sdcard, "Documents", Base, "Configuration.xml");
       for (var end = DateTime.UtcNow.AddSeconds(20); !File.ReadAllText(local).Contains("Новый склад"); System.Threading.Thread.Sleep(100))
         Assert.True(DateTime.UtcNow < end, "the exchange did not bring the base up to date");
       app.Send("tap Выйти из пользователя").WaitFor("Склад: Новый склад");

@@ -95,12 +95,9 @@ namespace Alnotor.Warehouse.Compact.Tests
     /// <summary>A base "Магазин" whose start handler shows a message with a link to a file of the sdcard.</summary>
     static string ShopFolder(bool forceAuth, string baseBrand, string appBrand)
     {
-      var folder = App.NewFolder();
+      var folder = App.WithBase("s1", "Магазин", null);
       var alnotor = Path.Combine(folder, "sdcard", "Alnotor");
-      var shop = Path.Combine(alnotor, "Documents", "Shop");
-      Directory.CreateDirectory(Path.Combine(shop, "Docs"));
-      File.WriteAllText(Path.Combine(alnotor, "Apps.xml"), $"<Apps><AppInstanceInfo Id=\"s1\" Name=\"Магазин\" AppTypeId=\"warehouse\" " +
-        $"IsDemo=\"false\" ConfigurationPath=\"{shop}\" DocumentsPath=\"{shop}/Docs\"/></Apps>");
+      var shop = Path.Combine(alnotor, "Documents", "s1");
       File.WriteAllText(Path.Combine(alnotor, "report.txt"), "отчёт");
       File.WriteAllText(Path.Combine(shop, "Configuration.xml"), $"<Configuration Name=\"Магазин\" ForceAuth=\"{forceAuth.ToString().ToLower()}\" " +
         "OnStartHandler=\"Hello\"><Warehouse Id=\"1\" Name=\"Склад\"/><UserGroup Id=\"g\" Name=\"G\"/><User Id=\"1\" Name=\"Иван\" Password=\"\" Group=\"g\" Warehouses=\"1\"/>" +

@@ -17,18 +17,11 @@ namespace Alnotor.Warehouse.Compact.Tests
     /// <summary>A device whose last base (two users: the login form stays up) has its server at the address.</summary>
     static string Device(string address, string device = "", string licenceUntil = null)
     {
-      var folder = App.NewFolder(App.Permissions + device);
-      var main = Path.Combine(folder, "sdcard", "Alnotor");
-      var config = Path.Combine(main, "Documents", "U");
-      Directory.CreateDirectory(config);
-      File.WriteAllText(Path.Combine(main, "Apps.xml"), $"<Apps><AppInstanceInfo Id=\"u\" Name=\"Склад\" MSServerAddress=\"{address}\" " +
-        $"ConfigurationPath=\"{config}\" DocumentsPath=\"{config}/Docs\"/></Apps>");
-      File.WriteAllText(Path.Combine(main, "Settings.xml"), "<Settings><AppSettings LastAppId=\"u\"/></Settings>");
-      File.WriteAllText(Path.Combine(config, "Configuration.xml"), "<Configuration Name=\"Склад\"><Warehouse Id=\"1\" Name=\"Склад\"/>" +
+      var folder = App.WithBase("u", "Склад", "<Configuration Name=\"Склад\"><Warehouse Id=\"1\" Name=\"Склад\"/>" +
         "<UserGroup Id=\"g\" Name=\"g\"/><User Id=\"1\" Name=\"Анна\" Password=\"\" Group=\"g\" Warehouses=\"1\"/>" +
-        "<User Id=\"2\" Name=\"Борис\" Password=\"\" Group=\"g\" Warehouses=\"1\"/></Configuration>");
+        "<User Id=\"2\" Name=\"Борис\" Password=\"\" Group=\"g\" Warehouses=\"1\"/></Configuration>", address, device: App.Permissions + device);
       if (licenceUntil != null)
-        File.WriteAllText(Path.Combine(main, "Licenses.xml"), $"<Licenses><License Id=\"test\" SupportUntil=\"{licenceUntil}\"/></Licenses>");
+        File.WriteAllText(Path.Combine(folder, "sdcard", "Alnotor", "Licenses.xml"), $"<Licenses><License Id=\"test\" SupportUntil=\"{licenceUntil}\"/></Licenses>");
       return folder;
     }
 

@@ -8,16 +8,7 @@ namespace Alnotor.Warehouse.Compact.Tests
   public class UserTests
   {
     /// <summary>Starts on a device whose only base "Тест" has the given Configuration.xml (attributes, then content).</summary>
-    static App Base(string configuration)
-    {
-      var folder = App.NewFolder();
-      var path = Path.Combine(folder, "sdcard", "Alnotor", "Documents", "T");
-      Directory.CreateDirectory(path);
-      File.WriteAllText(Path.Combine(folder, "sdcard", "Alnotor", "Apps.xml"),
-        $"<Apps><AppInstanceInfo Id='t' Name='Тест' ConfigurationPath='{path}' DocumentsPath='{path}/Docs'/></Apps>");
-      File.WriteAllText(Path.Combine(path, "Configuration.xml"), "<Configuration Name='Тест' " + configuration + "</Configuration>");
-      return new App(folder);
-    }
+    static App Base(string configuration) => new App(App.WithBase("t", "Тест", "<Configuration Name='Тест' " + configuration + "</Configuration>"));
 
     const string TwoUsers = "<Warehouse Id='1' Name='Склад 1'/><Warehouse Id='2' Name='Склад 2'/>" +
       "<User Id='1' Name='Иван' Password='c4ca4238a0b923820dcc509a6f75849b' Warehouses='1,2'/><User Id='2' Name='Пётр' Warehouses='1'/>";
