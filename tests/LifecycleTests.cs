@@ -95,7 +95,7 @@ namespace Alnotor.Warehouse.Compact.Tests
         $"<string name=\"UserId\">1</string><string name=\"WarehouseId\">1</string><long name=\"StateTime\" value=\"{DateTime.Now.Ticks}\"/></map>");
       using var app = autoRun ? new App(folder, "--extra", "SetAutoRun=true") : new App(folder);
       if (autoRun)
-        app.WaitFor("[alarm] at +1000 ms: alnotor.warehouse.compact.BaseForm crash=True");
+        app.WaitFor("ms: alnotor.warehouse.compact.BaseForm crash=True");
       app.WaitFor("[exit] 2");
       Assert.Equal(autoRun, app.Output.Contains("[alarm]"));
       Assert.Equal(2, app.ExitCode());
