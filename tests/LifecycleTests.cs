@@ -118,7 +118,7 @@ namespace Alnotor.Warehouse.Compact.Tests
     {
       using var server = new Server();
       using var app = new App(OwnBase(server.Address));
-      app.WaitFor("Склад: Центральный склад");
+      app.WaitFor("Склад: Центральный склад").WaitFor("[Больше не спрашивать]").Send("tap Нет");
       var file = Path.Combine(server.Root, Base, "Configuration.xml");
       File.WriteAllText(file, File.ReadAllText(file).Replace("Центральный склад", "Новый склад"));
       app.Send("broadcast android.net.conn.CONNECTIVITY_CHANGE");
