@@ -89,7 +89,7 @@ namespace Launch
             else
               Console.WriteLine("[input] unknown key: " + text);
             break;
-          case "scan": Device.Broadcast(new Intent("alnotor.intent.action.BARCODE").PutExtra("data", text)); break;
+          case "scan": Device.Broadcast(new Intent(Alnotor.Barcoding.Hardware.BarcodeScanner.ScanAction).PutExtra("data", text)); break;
           case "broadcast":
             var parts = text.Split(' ', StringSplitOptions.RemoveEmptyEntries);
             var intent = new Intent(parts[0]);

@@ -1,6 +1,6 @@
 namespace Alnotor.Warehouse
 {
-  /// <summary>Type: Message (asks OK / Отмена), EndApp, ChangeApp, SetUser, BackFinish, Abort.</summary>
+  /// <summary>Действие операции. Type: Message (спрашивает OK / Отмена), EndApp, ChangeApp, SetUser, BackFinish, Abort.</summary>
   public class Action
   {
     public string Type { get; set; }

@@ -18,7 +18,7 @@ namespace Alnotor.Warehouse.Compact
     protected override void OnLoad()
     {
       FormStack.Session["currentUser"] = null;
-      if (IsForceAuth) // the title stays the one BaseForm set: the brand or "Авторизация"
+      if (IsForceAuth) // заголовок остаётся заданным BaseForm: бренд или "Авторизация"
       {
         var name = AddEdit(LR.Get("Пользователь:"));
         var password = AddEdit(LR.Get("Пароль:"), true);

@@ -202,12 +202,9 @@ namespace Alnotor.Warehouse.Compact
         callback(false);
         return;
       }
-      if (Environment.ForceAuth && !IsForceAuthorized())
-      {
-        CurrentApp = info;
-        throw new UnauthorizedAccessException(LR.Get("Для работы с базой требуется авторизация."));
-      }
       CurrentApp = info;
+      if (Environment.ForceAuth && !IsForceAuthorized())
+        throw new UnauthorizedAccessException(LR.Get("Для работы с базой требуется авторизация."));
       ApplicationId = info.Id;
       Common.AppBaseId = info.Id;
       Configuration.AppSettings["LastAppId"] = info.Id;

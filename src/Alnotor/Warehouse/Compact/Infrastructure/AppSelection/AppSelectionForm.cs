@@ -10,8 +10,8 @@ namespace Alnotor.Warehouse.Compact.Infrastructure.AppSelection
     protected override void OnLoad()
     {
       Text = LR.Get("Выбор базы");
-      var apps = (FormStack.Session["avaibleApps"] as AppInstanceInfoList ?? AppInstanceInfo.SearchEarlyConnectedApps(true)
-        ?? new AppInstanceInfoList()).Where(a => !Config.Config.Instance.IsAppFiltered(a)).ToList();
+      var apps = (FormStack.Session["avaibleApps"] as AppInstanceInfoList ?? AppInstanceInfo.SearchEarlyConnectedApps(true))
+        .Where(a => !Config.Config.Instance.IsAppFiltered(a)).ToList();
       if (apps.Count == 0)
         AddText(LR.Get("Нет доступных баз."));
       foreach (var app in apps)
