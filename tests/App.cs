@@ -122,6 +122,25 @@ namespace Alnotor.Warehouse.Compact.Tests
       return this;
     }
 
+    /// <summary>A file of the device as the app last wrote it ("" while missing or being written).</summary>
+    public static string Read(string path)
+    {
+      try
+      {
+        return File.ReadAllText(path);
+      }
+      catch (IOException)
+      {
+        return "";
+      }
+    }
+
+    public static void Eventually(Func<bool> condition, string what, int seconds = 10)
+    {
+      for (var end = DateTime.UtcNow.AddSeconds(seconds); !condition(); Thread.Sleep(100))
+        Assert.True(DateTime.UtcNow < end, $"not so in {seconds} s: " + what);
+    }
+
     public int ExitCode(int seconds = 30)
     {
       Assert.True(process.WaitForExit(seconds * 1000), "still running:\n" + Output);

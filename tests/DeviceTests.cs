@@ -38,28 +38,6 @@ namespace Alnotor.Warehouse.Compact.Tests
         }
     }
 
-    /// <summary>A file of the device as the app last wrote it ("" while missing or being written).</summary>
-    static string Read(string path)
-    {
-      try
-      {
-        return File.ReadAllText(path);
-      }
-      catch (IOException)
-      {
-        return "";
-      }
-    }
-
-    static void Eventually(System.Func<bool> condition, string what)
-    {
-      for (int i = 0; !condition(); i++)
-      {
-        Assert.True(i < 100, "not so in 10 s: " + what);
-        Thread.Sleep(100);
-      }
-    }
-
     [Fact]
     public void DetectionPicksTheDriverOfEachMakerElseAnSdkPluginElseThePhone()
     {
@@ -87,7 +65,7 @@ namespace Alnotor.Warehouse.Compact.Tests
           {
             app.WaitFor("[keyboard] hard keyboard enabled=" + (row.Length > 3 ? row[3] : "False"), 90);
             Assert.Contains("Device: " + row[2] + "\n", Logged(app));
-            Eventually(() => Read(Path.Combine(app.Sdcard, "Settings.xml")).Contains("DeviceId="), "device id");
+            App.Eventually(() => App.Read(Path.Combine(app.Sdcard, "Settings.xml")).Contains("DeviceId="), "device id");
           }
       }
     }
@@ -184,7 +162,7 @@ namespace Alnotor.Warehouse.Compact.Tests
         .Send("broadcast alnotor.InstallHelper.Result resultFlag=true")
         .WaitFor("[orientation] Landscape").WaitFor("[locktask] on").WaitFor("[Кладовщик]");
       var prefs = Path.Combine(app.Folder, "data", "shared_prefs", "com.alnotor.android.MobileSMARTS.v3_preferences.xml");
-      Eventually(() => Read(prefs).Contains("<boolean name=\"lockAcquired\" value=\"true\""), "lockAcquired");
+      App.Eventually(() => App.Read(prefs).Contains("<boolean name=\"lockAcquired\" value=\"true\""), "lockAcquired");
       app.Send("back").WaitFor("[locktask] off").WaitFor("[exit] 0");
     }
 

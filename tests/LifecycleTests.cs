@@ -123,8 +123,7 @@ namespace Alnotor.Warehouse.Compact.Tests
       File.WriteAllText(file, File.ReadAllText(file).Replace("Центральный склад", "Новый склад"));
       app.Send("broadcast android.net.conn.CONNECTIVITY_CHANGE");
       var local = Path.Combine(app.Sdcard, "Documents", Base, "Configuration.xml");
-      for (var end = DateTime.UtcNow.AddSeconds(20); !File.ReadAllText(local).Contains("Новый склад"); System.Threading.Thread.Sleep(100))
-        Assert.True(DateTime.UtcNow < end, "the exchange did not bring the base up to date");
+      App.Eventually(() => App.Read(local).Contains("Новый склад"), "the exchange brings the base up to date", 20);
       app.Send("tap Выйти из пользователя").WaitFor("Склад: Новый склад");
     }
 
