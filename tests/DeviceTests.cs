@@ -99,7 +99,6 @@ namespace Alnotor.Warehouse.Compact.Tests
     public void MissingPluginIsDownloadedFromTheServerAndInstalledOnYes()
     {
       using var server = new Server();
-      server.Write("plugins/" + NewlandPlugin, "apk");
       var folder = App.NewFolder();
       Directory.CreateDirectory(Path.Combine(folder, "sdcard", "Alnotor"));
       File.WriteAllText(Path.Combine(folder, "sdcard", "Alnotor", "Settings.xml"),
@@ -117,6 +116,17 @@ namespace Alnotor.Warehouse.Compact.Tests
       app.WaitFor("требуется скачать плагин " + NewlandPlugin).Send("tap Нет")
         .WaitFor("[Сканировать]").Send("tap Сканировать").WaitFor("Камера: наведите на штрихкод")
         .Send("key DpadCenter").WaitFor("[Сканировать]\n[end]");
+    }
+
+    [Theory]
+    [InlineData("alps|n7000r")]
+    [InlineData("alps|atol smart.pro")]
+    public void MissingAlpsPluginIsAskedForOnceThenTheLoginGoesOn(string device)
+    {
+      using var app = App.Start(Args(device));
+      app.WaitFor("требуется скачать плагин").Send("tap Нет").WaitFor("[Кладовщик]");
+      Thread.Sleep(1000);
+      app.NotPrinted("Скачивание плагина");
     }
 
     [Fact]
@@ -172,7 +182,11 @@ namespace Alnotor.Warehouse.Compact.Tests
       using var app = App.Start(Args("zebra technologies|tc20"));
       app.WaitFor("# Вход").Send("scan WIFI:S:Net;T:WPA;P:secret;;")
         .WaitFor("# Подключение к Wi-Fi").WaitFor("Сеть: Net").Send("tap Подключиться")
-        .WaitFor("[wifi] connected \"Net\"").WaitFor("# Вход").Send("scan USER001").WaitFor("# Выбор склада");
+        .WaitFor("[wifi] connected \"Net\"").WaitFor("# Вход").Send("scan WIFI:S:Net;T:nopass;;").WaitFor("# Подключение к Wi-Fi")
+        .Send("scan USER001");
+      Thread.Sleep(1000);
+      app.NotPrinted("# Выбор склада").Send("tap Отмена").WaitFor("# Вход")
+        .Send("scan USER001").WaitFor("# Выбор склада");
     }
   }
 }

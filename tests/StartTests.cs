@@ -29,5 +29,18 @@ namespace Alnotor.Warehouse.Compact.Tests
         .WaitFor("[exit] 0");
       Assert.Equal(0, app.ExitCode());
     }
+
+    [Fact]
+    public void BackBeforeTheStartFinishesWithoutACrash()
+    {
+      var folder = App.NewFolder("");
+      using (var app = new App(folder))
+      {
+        app.WaitFor("разрешение на доступ к файлам").Send("back").WaitFor("[exit] 0");
+        Assert.Equal(0, app.ExitCode());
+      }
+      using (var app = new App(folder))
+        app.WaitFor("разрешение на доступ к файлам").NotPrinted("аварийно");
+    }
   }
 }

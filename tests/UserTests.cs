@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading;
 using Xunit;
 
 namespace Alnotor.Warehouse.Compact.Tests
@@ -64,6 +65,15 @@ namespace Alnotor.Warehouse.Compact.Tests
       using var app = Base("><User Id='1' Name='Иван' Password='d41d8cd98f00b204e9800998ecf8427e'/>");
       app.WaitFor("Для данного пользователя недоступен ни один склад.").Send("tap OK").WaitFor("[exit] 0");
       Assert.DoesNotContain("# Вход", app.Output);
+    }
+
+    [Fact]
+    public void UserWithoutWarehouseChosenFromTheListIsToldBeforeTheAppExits()
+    {
+      using var app = Base("><User Id='1' Name='Иван' Password='d41d8cd98f00b204e9800998ecf8427e' Warehouses=''/><User Id='2' Name='Пётр'/>");
+      app.WaitFor("[Пётр]").Send("tap Иван", "tap Войти").WaitFor("Для данного пользователя недоступен ни один склад.");
+      Thread.Sleep(1000);
+      app.NotPrinted("[exit]").Send("tap OK").WaitFor("[exit] 0");
     }
 
     [Fact]

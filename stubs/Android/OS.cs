@@ -82,28 +82,39 @@ namespace Android.OS
       }
     }
 
-    internal void Loop()
+    /// <summary>Runs the calling (main) thread's queue; an exception that escapes a message ends it and goes to the caller, as on Android.</summary>
+    public static void Loop()
+    {
+      while (true)
+        MainLooper.Next(message => message());
+    }
+
+    /// <summary>The main thread's own loop: what escapes a message goes to the uncaught-exception handler.</summary>
+    internal void Run()
     {
       Owner = Thread.CurrentThread;
       while (true)
+        Next(Device.Dispatch);
+    }
+
+    void Next(Action<Action> run)
+    {
+      Action next = null;
+      lock (queue)
       {
-        Action next = null;
-        lock (queue)
+        var wait = queue.Count == 0 ? -1 : queue[0].At - System.Environment.TickCount64;
+        if (queue.Count > 0 && wait <= 0)
         {
-          var wait = queue.Count == 0 ? -1 : queue[0].At - System.Environment.TickCount64;
-          if (queue.Count > 0 && wait <= 0)
-          {
-            next = queue[0].A;
-            queue.RemoveAt(0);
-          }
-          else if (!Device.Dirty)
-            Monitor.Wait(queue, (int)wait);
+          next = queue[0].A;
+          queue.RemoveAt(0);
         }
-        if (next != null)
-          Device.Dispatch(next);
-        else
-          Device.Idle();
+        else if (!Device.Dirty)
+          Monitor.Wait(queue, (int)wait);
       }
+      if (next != null)
+        run(next);
+      else
+        Device.Idle();
     }
   }
 

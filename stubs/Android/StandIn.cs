@@ -205,7 +205,7 @@ namespace Android.StandIn
         Looper.MainLooper.Post(() => Deliver(new Intent(Intent.ActionBootCompleted)));
       else
         StartActivity((options.Intent ?? new Intent(Intent.ActionMain)).SetComponent(new ComponentName(launcher)));
-      Looper.MainLooper.Loop();
+      Looper.MainLooper.Run();
     }
 
     /// <summary>Answers the permission prompt, else clicks the topmost Button/clickable text equal to `text`, else touches the topmost text containing it.</summary>
@@ -222,14 +222,16 @@ namespace Android.StandIn
       var shown = Shown(a);
       var button = shown.LastOrDefault(v => v is TextView t && (v.Clickable || v is Button) && Same(t.Text.Trim(), text.Trim()));
       if (button != null)
-        return button.PerformClick() || true;
+        return Later(() => button.PerformClick());
       var hit = shown.LastOrDefault(v => v is TextView t && v.H > 0 && (t.Text == "" ? t.Hint ?? "" : t.Text).Contains(text, StringComparison.OrdinalIgnoreCase));
       if (hit == null)
         return false;
       float x = hit.X + hit.W / 2f, y = hit.Y + hit.H / 2f;
-      a.DispatchTouchEvent(new MotionEvent(MotionEventActions.Down, x, y));
-      a.DispatchTouchEvent(new MotionEvent(MotionEventActions.Up, x, y));
-      return true;
+      return Later(() =>
+      {
+        a.DispatchTouchEvent(new MotionEvent(MotionEventActions.Down, x, y));
+        a.DispatchTouchEvent(new MotionEvent(MotionEventActions.Up, x, y));
+      });
     });
 
     /// <summary>Types into the focused edit field, else the first visible one.</summary>
@@ -248,24 +250,26 @@ namespace Android.StandIn
     public static bool Key(Keycode code) => Input("activity", () =>
     {
       var a = Top;
-      var t = System.Environment.TickCount64;
-      a?.DispatchKeyEvent(new KeyEvent(t, t, KeyEventActions.Down, code, 0));
-      a?.DispatchKeyEvent(new KeyEvent(t, System.Environment.TickCount64, KeyEventActions.Up, code, 0));
-      return a != null;
+      return a != null && Later(() =>
+      {
+        var t = System.Environment.TickCount64;
+        a.DispatchKeyEvent(new KeyEvent(t, t, KeyEventActions.Down, code, 0));
+        a.DispatchKeyEvent(new KeyEvent(t, System.Environment.TickCount64, KeyEventActions.Up, code, 0));
+      });
     });
 
     public static bool Back() => Key(Keycode.Back);
-    public static void Rotate() => OnMain(() => Turn(Width <= Height));
-    public static void Broadcast(Intent intent) => OnMain(() => Deliver(intent));
+    public static void Rotate() => Later(() => Turn(Width <= Height));
+    public static void Broadcast(Intent intent) => Later(() => Deliver(intent));
     /// <summary>The user leaves the app (it pauses) and ends it.</summary>
-    public static void Quit() => OnMain(() =>
+    public static void Quit() => Later(() =>
     {
       Top?.Pause();
       Exit(0);
     });
 
     /// <summary>Pauses the top activity, saves the bottom one's instance state into system/state.xml and exits 0.</summary>
-    public static void Home() => OnMain(() =>
+    public static void Home() => Later(() =>
     {
       var state = new Bundle();
       Top?.Pause();
@@ -285,11 +289,12 @@ namespace Android.StandIn
       return true;
     }
 
-    static void OnMain(Action action) => OnMain(() =>
+    /// <summary>The user's action runs as a message of its own: the input goes on while a message box it opens waits for an answer.</summary>
+    static bool Later(Action action)
     {
-      action();
+      Looper.MainLooper.Post(action);
       return true;
-    });
+    }
 
     static bool OnMain(Func<bool> action)
     {

@@ -93,6 +93,13 @@ namespace Alnotor.CompactForms
       CrashDetect.CrashDetector.MarkRunning(this);
     }
 
+    /// <summary>Activity закрыта штатно (и до запуска приложения): это не сбой.</summary>
+    protected override void OnDestroy()
+    {
+      base.OnDestroy();
+      CrashDetect.CrashDetector.OnApplicationClosing(this);
+    }
+
     protected bool CheckHavePermission(string permission) => ContextCompat.CheckSelfPermission(this, permission) == Permission.Granted;
 
     protected void CheckAndRequestPermissions(string[] permissions, Action onGranted, Action onDenied, bool first)

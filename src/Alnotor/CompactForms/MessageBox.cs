@@ -2,6 +2,7 @@ using System;
 using System.Threading;
 using Android.App;
 using Android.Graphics;
+using Android.OS;
 using Android.Views;
 using Android.Widget;
 
@@ -23,9 +24,20 @@ namespace Alnotor.CompactForms
     YesNoCancel
   }
 
-  /// <summary>Сообщение поверх окна activity. Без владельца и обработчика вне главного потока ждёт ответа.</summary>
+  /// <summary>Сообщение поверх окна activity. Без владельца и обработчика ждёт ответа: вне главного потока — блокируясь, в главном — во вложенном цикле сообщений.</summary>
   public static class MessageBox
   {
+    /// <summary>Ответ на сообщение, показанное в главном потоке: завершает его вложенный цикл.</summary>
+    private sealed class Answered : Exception
+    {
+      public Answered(View box)
+      {
+        Box = box;
+      }
+
+      public View Box { get; }
+    }
+
     public static void Show(string text, string caption = null) => ShowCore(null, text, caption, MessageBoxButtons.OK, null, null);
 
     public static void Show(string text, string caption, MessageBoxButtons buttons, string[] buttonTexts, Action<DialogResult> callback) =>
@@ -43,11 +55,13 @@ namespace Alnotor.CompactForms
         : buttons == MessageBoxButtons.YesNo ? new[] { LR.Get("Да"), LR.Get("Нет") }
         : new[] { LR.Get("Да"), LR.Get("Нет"), LR.Get("Отмена") });
       var results = buttons == MessageBoxButtons.OK ? new[] { DialogResult.OK } : new[] { DialogResult.Yes, DialogResult.No, DialogResult.Cancel };
-      var answered = callback == null && owner == null && !FormStack.IsMainThread ? new ManualResetEventSlim() : null;
+      bool wait = callback == null && owner == null, modal = wait && FormStack.IsMainThread;
+      var answered = wait && !modal ? new ManualResetEventSlim() : null;
+      LinearLayout box = null;
       FormStack.InvokeIfNeeded(() =>
       {
         var target = owner ?? FormStack.CurrentActivity ?? FormStack.OwnerForm;
-        var box = CreateOverlay(target, caption, new TextBlock(target) { Text = text });
+        box = CreateOverlay(target, caption, new TextBlock(target) { Text = text });
         for (int i = 0; i < texts.Length; i++)
         {
           var result = results[Math.Min(i, results.Length - 1)];
@@ -56,10 +70,22 @@ namespace Alnotor.CompactForms
             Remove(box);
             callback?.Invoke(result);
             answered?.Set();
+            if (modal)
+              throw new Answered(box);
           });
         }
       }, false);
       answered?.Wait();
+      if (modal)
+      {
+        try
+        {
+          Looper.Loop();
+        }
+        catch (Answered a) when (a.Box == box)
+        {
+        }
+      }
     }
 
     /// <summary>Панель сообщения (заголовок, текст), добавленная поверх содержимого окна владельца.</summary>

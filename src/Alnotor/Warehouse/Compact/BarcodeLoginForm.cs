@@ -77,7 +77,7 @@ namespace Alnotor.Warehouse.Compact
       FormStack.InvokeIfNeeded(() =>
       {
         var user = Environment.Users.FirstOrDefault(u => u.Barcode == e.BarcodeData);
-        if (user != null)
+        if (user != null && FormStack.ActiveForm == this)
           LogIn(user);
       }, false);
     }

@@ -2683,7 +2683,8 @@ namespace Alnotor.Warehouse.Compact
         lockReceiver = null;
       }
       UnregisterReceiver(_connectionCheckState);
-      UnregisterReceiver(screenLockReceiver);
+      if (registered)
+        UnregisterReceiver(screenLockReceiver);
       UnregisterReceiver(_usbCheckState);
       if (MainApp.IsDebug)
       {
@@ -3457,7 +3458,6 @@ namespace Alnotor.Warehouse.Compact
             case "atol smart.pro":
               intentName = "alnotor.com.plugin.AtolSmartProbarcodescanner";
               fileName = "com.alnotor.android.MobileSMARTS.v3.AtolSmartPro.apk";
-              LoadPlugin(intentName, fileName, Timeout.InfiniteTimeSpan);
               break;
             case "simphone":
               intentName = "alnotor.com.plugin.newlandn2sbarcodescanner";
@@ -3475,7 +3475,6 @@ namespace Alnotor.Warehouse.Compact
             case "n7000r":
               intentName = "alnotor.com.plugin.newlandn7000rbarcodescanner";
               fileName = "com.alnotor.android.MobileSMARTS.v3.NewlandN7000R.apk";
-              LoadPlugin(intentName, fileName, Timeout.InfiniteTimeSpan);
               break;
           }
           break;

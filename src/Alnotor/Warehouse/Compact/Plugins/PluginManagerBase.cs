@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
 using Android.App;
 using Android.Content;
 using Android.Content.PM;
@@ -50,8 +49,7 @@ namespace Alnotor.Warehouse.Compact.Plugins
       try
       {
         Directory.CreateDirectory(dir);
-        using (var client = new HttpClient())
-          File.WriteAllBytes(path, client.GetByteArrayAsync(url + fileName).GetAwaiter().GetResult());
+        File.WriteAllBytes(path, Alnotor.Infrastructure.ManagerService.Client.GetByteArrayAsync(url + fileName).GetAwaiter().GetResult());
       }
       catch (Exception ex)
       {
