@@ -40,6 +40,9 @@ namespace Alnotor
     }
 
     /// <summary>Уникальный id для создаваемых в коде view.</summary>
-    public static int GetNextId() => Interlocked.Increment(ref _lastId);
+    public static int GetNextId()
+    {
+      return Interlocked.Increment(ref _lastId);
+    }
   }
 }

@@ -12,9 +12,15 @@ namespace Alnotor
     private static Dictionary<string, string> _assets = new Dictionary<string, string>();
     private static Dictionary<string, string> _all = _assets;
 
-    public static string Get(string text) => text != null && _all.TryGetValue(text, out var value) ? value : text;
+    public static string Get(string text)
+    {
+      return text != null && _all.TryGetValue(text, out var value) ? value : text;
+    }
 
-    public static string GetLog(string text) => Get(text);
+    public static string GetLog(string text)
+    {
+      return Get(text);
+    }
 
     public static void InitializeAssets()
     {
@@ -26,9 +32,15 @@ namespace Alnotor
       _all = _assets = table;
     }
 
-    public static void Initialize(string documentsPath) => LoadBase(_assets, documentsPath);
+    public static void Initialize(string documentsPath)
+    {
+      LoadBase(_assets, documentsPath);
+    }
 
-    public static void InitializeBaseOnly(string documentsPath) => LoadBase(_all, documentsPath);
+    public static void InitializeBaseOnly(string documentsPath)
+    {
+      LoadBase(_all, documentsPath);
+    }
 
     private static void LoadBase(Dictionary<string, string> over, string documentsPath)
     {

@@ -28,13 +28,25 @@ namespace Alnotor
         Folder = null;
     }
 
-    public static void Write(string message) => Write(message, (Exception)null);
+    public static void Write(string message)
+    {
+      Write(message, (Exception)null);
+    }
 
-    public static void Write(Exception ex) => Write(null, ex);
+    public static void Write(Exception ex)
+    {
+      Write(null, ex);
+    }
 
-    public static void Write(string message, LogType type) => Write(message, null);
+    public static void Write(string message, LogType type)
+    {
+      Write(message, null);
+    }
 
-    public static void Write(string message, Exception ex, LogType type) => Write(message, ex);
+    public static void Write(string message, Exception ex, LogType type)
+    {
+      Write(message, ex);
+    }
 
     public static void Write(string message, Exception ex)
     {
@@ -55,8 +67,14 @@ namespace Alnotor
       }
     }
 
-    public static void LogCat(string message, string tag) => global::Android.Util.Log.Info(tag, message);
+    public static void LogCat(string message, string tag)
+    {
+      global::Android.Util.Log.Info(tag, message);
+    }
 
-    public static void LogCatDiag(string message, string tag) => global::Android.Util.Log.Debug(tag, message);
+    public static void LogCatDiag(string message, string tag)
+    {
+      global::Android.Util.Log.Debug(tag, message);
+    }
   }
 }

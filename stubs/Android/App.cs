@@ -53,7 +53,6 @@ namespace Android.App
     internal bool Resumed;
     public Activity() { Window = new Window.Phone(this); }
     public Intent Intent { get; set; }
-    public string Title { get; set; }
     public Media.Stream VolumeControlStream { get; set; }
     public IWindowManager WindowManager => Device.WindowManager;
     public Window Window { get; }

@@ -52,7 +52,6 @@ namespace Android.Content
     public const string AlarmService = "alarm";
     public const string DevicePolicyService = "device_policy";
     public const string WifiService = "wifi";
-    public const string TelephonyService = "phone";
     public string PackageName => Device.Package;
     public PackageManager PackageManager { get; } = new PackageManager.Installed();
     public Resources Resources => Resources.Shared;
@@ -144,7 +143,6 @@ namespace Android.Content
     public string GetStringExtra(string name) => extras?.GetString(name);
     public Intent PutExtra(string name, bool value) => With(() => Put(name, value));
     public Intent PutExtra(string name, string value) => With(() => Put(name, value));
-    public Intent PutExtra(string name, int value) => With(() => Put(name, value));
     public Intent AddFlags(ActivityFlags flags) => With(() => Flags |= flags);
     public Intent SetDataAndType(Net.Uri data, string type) => With(() => (Data, Type) = (data, type));
     public Intent SetType(string type) => With(() => Type = type);
@@ -185,7 +183,6 @@ namespace Android.Content
     ISharedPreferencesEditor PutBoolean(string key, bool value);
     ISharedPreferencesEditor PutString(string key, string value);
     bool Commit();
-    void Apply();
   }
 }
 
@@ -203,7 +200,6 @@ namespace Android.Content.PM
   [Flags]
   public enum PackageInfoFlags
   {
-    Activities = 1,
     Receivers = 2,
     Services = 4
   }
@@ -330,8 +326,6 @@ namespace Android.Content.Res
     internal static readonly Resources Shared = new Resources();
     internal readonly Theme Theme0 = new Theme();
     public DisplayMetrics DisplayMetrics => new DisplayMetrics().Fill();
-    public Configuration Configuration => Device.Configuration;
-    public string GetString(int id) => Device.Value(id);
     public int GetDimensionPixelSize(int id) => (int)(GetDimension(id) + 0.5f);
 
     public float GetDimension(int id)
@@ -359,20 +353,7 @@ namespace Android.Net
     Uri(string s) { this.s = s; }
     public static Uri Parse(string uriString) => new Text(uriString);
     public static Uri FromFile(Java.IO.File file) => new Text("file://" + file.AbsolutePath);
-    public string Scheme => s.IndexOf(':') is var c && c > 0 ? s.Substring(0, c) : null;
     public override string ToString() => s;
-
-    public string Path
-    {
-      get
-      {
-        var r = Scheme == null ? s : s.Substring(Scheme.Length + 1);
-        if (r.StartsWith("//"))
-          r = r.IndexOf('/', 2) is var p && p < 0 ? "" : r.Substring(p);
-        var q = r.IndexOfAny(new[] { '?', '#' });
-        return System.Uri.UnescapeDataString(q < 0 ? r : r.Substring(0, q));
-      }
-    }
   }
 }
 

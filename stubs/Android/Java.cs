@@ -141,8 +141,6 @@ namespace Java.IO
   {
     public File(string pathname) { AbsolutePath = Path.GetFullPath(pathname); }
     public string AbsolutePath { get; }
-    public string Name => Path.GetFileName(AbsolutePath);
-    public bool Exists() => System.IO.File.Exists(AbsolutePath) || Directory.Exists(AbsolutePath);
     public override string ToString() => AbsolutePath;
   }
 }

@@ -39,12 +39,10 @@ namespace Android.OS
     internal Bundle(Dictionary<string, object> map) { Map = new Dictionary<string, object>(map); }
     T Get<T>(string key, T def) => Map.TryGetValue(key, out var v) && v is T t ? t : def;
     public bool ContainsKey(string key) => Map.ContainsKey(key);
-    public bool GetBoolean(string key) => Get(key, false);
     public bool GetBoolean(string key, bool defaultValue) => Get(key, defaultValue);
     public string GetString(string key) => Get<string>(key, null);
     public string GetString(string key, string defaultValue) => Get(key, defaultValue);
     public long GetLong(string key) => Get(key, 0L);
-    public void PutBoolean(string key, bool value) => Map[key] = value;
     public void PutString(string key, string value) => Map[key] = value;
     public void PutLong(string key, long value) => Map[key] = value;
     internal string Line() => string.Concat(Map.Select(p => " " + p.Key + "=" + p.Value));
@@ -186,7 +184,6 @@ namespace Android.Util
   {
     public static int Debug(string tag, string msg) => Device.Logcat('D', tag, msg);
     public static int Info(string tag, string msg) => Device.Logcat('I', tag, msg);
-    public static int Error(string tag, string msg) => Device.Logcat('E', tag, msg);
   }
 }
 

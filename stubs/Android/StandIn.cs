@@ -69,7 +69,6 @@ namespace Android.StandIn
         public Editor(Prefs owner) { prefs = owner; }
         public ISharedPreferencesEditor PutBoolean(string key, bool value) => Put(key, value);
         public ISharedPreferencesEditor PutString(string key, string value) => Put(key, value);
-        public void Apply() => Commit();
 
         ISharedPreferencesEditor Put(string key, object value)
         {
@@ -349,9 +348,6 @@ namespace Android.StandIn
       Context.AlarmService => new AlarmManager(),
       Context.DevicePolicyService => new App.Admin.DevicePolicyManager(),
       Context.WifiService => new Net.Wifi.WifiManager(),
-      Context.TelephonyService => new Telephony.TelephonyManager(),
-      "location" => new Locations.LocationManager(),
-      "bluetooth" => new Bluetooth.BluetoothManager(),
       "statusbar" => new StatusBar(),
       _ => null
     };

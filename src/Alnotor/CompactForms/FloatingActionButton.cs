@@ -31,7 +31,7 @@ namespace Alnotor.CompactForms
 
     public Color CustomBackgroundColor
     {
-      get => _backColor;
+      get { return _backColor; }
       set
       {
         _backColor = value;
@@ -58,16 +58,30 @@ namespace Alnotor.CompactForms
       SetFloatingButtonResorceImage(imageResId);
     }
 
-    public void Show() => SetVisibility(ViewStates.Visible);
+    public void Show()
+    {
+      SetVisibility(ViewStates.Visible);
+    }
 
-    public void Hide() => SetVisibility(ViewStates.Gone);
+    public void Hide()
+    {
+      SetVisibility(ViewStates.Gone);
+    }
 
-    public void SetFloatingButtonDrawable(Drawable drawable) => FloatingButtonDrawable = drawable;
+    public void SetFloatingButtonDrawable(Drawable drawable)
+    {
+      FloatingButtonDrawable = drawable;
+    }
 
-    public void SetFloatingButtonResorceImage(int resId) =>
+    public void SetFloatingButtonResorceImage(int resId)
+    {
       SetFloatingButtonDrawable(new BitmapDrawable(BitmapFactory.DecodeResource(_button.Context.Resources, resId)));
+    }
 
-    public void RaiseFloatingButtonClickEvent() => Click?.Invoke(this, EventArgs.Empty);
+    public void RaiseFloatingButtonClickEvent()
+    {
+      Click?.Invoke(this, EventArgs.Empty);
+    }
 
     private void SetVisibility(ViewStates state)
     {

@@ -23,14 +23,14 @@ namespace Alnotor.CompactForms
 
     public bool Indeterminate
     {
-      get => _indeterminate;
-      set => Set(ref _indeterminate, value);
+      get { return _indeterminate; }
+      set { Set(ref _indeterminate, value); }
     }
 
     public int ProgressValue
     {
-      get => _value;
-      set => Set(ref _value, value);
+      get { return _value; }
+      set { Set(ref _value, value); }
     }
 
     public void Show()

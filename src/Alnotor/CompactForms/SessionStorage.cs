@@ -39,6 +39,9 @@ namespace Alnotor.CompactForms
       return value == null ? defaultValue : Convert.ToBoolean(value);
     }
 
-    public string GetString(string key) => this[key]?.ToString();
+    public string GetString(string key)
+    {
+      return this[key]?.ToString();
+    }
   }
 }

@@ -33,7 +33,7 @@ namespace Alnotor.CompactForms
 
     public new string Text
     {
-      get => base.Text;
+      get { return base.Text; }
       set
       {
         Links.Clear();

@@ -13,7 +13,10 @@ namespace Alnotor.CompactForms
     public static string CssStyleFolderDB { get; set; }
 
     /// <summary>Есть живые тексты со ссылками.</summary>
-    public static bool HasMakruper => Live().Any();
+    public static bool HasMakruper
+    {
+      get { return Live().Any(); }
+    }
 
     internal static void Register(TextBlock block)
     {

@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.Linq;
-using System.Xml;
 using System.Xml.Linq;
 
 namespace Alnotor.DataExchanging
@@ -44,10 +43,6 @@ namespace Alnotor.DataExchanging
 
     private static object Convert(string s, Type t)
     {
-      if (t == typeof(Version))
-        return Version.Parse(s);
-      if (t == typeof(DateTime))
-        return XmlConvert.ToDateTime(s, XmlDateTimeSerializationMode.RoundtripKind);
       return System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
     }
   }

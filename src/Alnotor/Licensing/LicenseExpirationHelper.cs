@@ -9,7 +9,6 @@ namespace Alnotor.Licensing
 {
   public class LicenseInfo
   {
-    public string Id { get; set; }
     /// <summary>Обновления включены до этой даты.</summary>
     public DateTime? SupportUntilDate { get; set; }
   }
@@ -23,7 +22,7 @@ namespace Alnotor.Licensing
       if (!File.Exists(file))
         return new List<LicenseInfo>();
       return XDocument.Load(file).Root.Elements("License")
-        .Select(e => new LicenseInfo { Id = (string)e.Attribute("Id"), SupportUntilDate = (DateTime?)e.Attribute("SupportUntil") })
+        .Select(e => new LicenseInfo { SupportUntilDate = (DateTime?)e.Attribute("SupportUntil") })
         .Where(l => l.SupportUntilDate < DateTime.Today)
         .ToList();
     }

@@ -46,7 +46,7 @@ namespace Alnotor.Warehouse
       var groups = new List<UserGroup>();
       foreach (var e in root.Elements("UserGroup"))
       {
-        var g = new UserGroup { Id = A(e, "Id"), Name = A(e, "Name"), OnStartHandlerName = A(e, "OnStartHandler") };
+        var g = new UserGroup { Id = A(e, "Id"), OnStartHandlerName = A(e, "OnStartHandler") };
         g.DocumentTypes.AddRange(e.Elements("DocumentType").Select(d => new DocumentType { Name = A(d, "Name"), Demo = B(d, "Demo"), Virtual = B(d, "Virtual") }));
         groups.Add(g);
       }

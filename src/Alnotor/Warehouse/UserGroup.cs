@@ -6,7 +6,6 @@ namespace Alnotor.Warehouse
   public class UserGroup
   {
     public string Id { get; set; }
-    public string Name { get; set; }
     /// <summary>Операция, выполняемая после входа пользователя группы.</summary>
     public string OnStartHandlerName { get; set; }
     public List<DocumentType> DocumentTypes { get; } = new List<DocumentType>();

@@ -17,16 +17,55 @@ namespace Alnotor.Barcoding.Hardware
     public event EventHandler<ScanEventArgs> PreviewScan;
     public event EventHandler<ScanEventArgs> Scan;
 
-    public virtual bool IsHardwareScanner => true;
-    public virtual bool IsConnected => true;
-    public virtual bool IsPriceChecker => false;
-    public virtual bool HasArrows => false;
-    public virtual ScreenOrientation? PreferredScreenOrientation => null;
-    public virtual bool? PreferredLeftMenuLandscapeHidden => null;
-    public virtual bool? PreferredActionBarHidden => null;
-    public virtual bool? PreferredBottomPanelHidden => null;
-    public virtual int? CustomEnterKeyCode => null;
-    public virtual int? CustomEscapeKeyCode => null;
+    public virtual bool IsHardwareScanner
+    {
+      get { return true; }
+    }
+
+    public virtual bool IsConnected
+    {
+      get { return true; }
+    }
+
+    public virtual bool IsPriceChecker
+    {
+      get { return false; }
+    }
+
+    public virtual bool HasArrows
+    {
+      get { return false; }
+    }
+
+    public virtual ScreenOrientation? PreferredScreenOrientation
+    {
+      get { return null; }
+    }
+
+    public virtual bool? PreferredLeftMenuLandscapeHidden
+    {
+      get { return null; }
+    }
+
+    public virtual bool? PreferredActionBarHidden
+    {
+      get { return null; }
+    }
+
+    public virtual bool? PreferredBottomPanelHidden
+    {
+      get { return null; }
+    }
+
+    public virtual int? CustomEnterKeyCode
+    {
+      get { return null; }
+    }
+
+    public virtual int? CustomEscapeKeyCode
+    {
+      get { return null; }
+    }
 
     public void TurnOnScanner()
     {

@@ -9,7 +9,10 @@ namespace Alnotor.Compact.Core
   /// <summary>Обычный телефон: сканер — камера.</summary>
   public class AndroidMobileComputer : MobileComputer
   {
-    public override bool IsHardwareScanner => false;
+    public override bool IsHardwareScanner
+    {
+      get { return false; }
+    }
 
     public static AndroidMobileComputer CreateAndroidMobile()
     {

@@ -12,7 +12,10 @@ namespace Alnotor.CompactForms.CrashDetect
     /// <summary>sender — Bundle, переданный в AskAndSendCrashLogsIfNeed.</summary>
     public static event EventHandler CrashLogsSendingCompleteOrCanceled;
 
-    private static string Marker(Context context) => Path.Combine(context.FilesDir.AbsolutePath, "running");
+    private static string Marker(Context context)
+    {
+      return Path.Combine(context.FilesDir.AbsolutePath, "running");
+    }
 
     /// <summary>Была ли метка от прошлого запуска; ставит её для текущего.</summary>
     public static bool IsCrashedPreviously(Context context)
@@ -30,7 +33,10 @@ namespace Alnotor.CompactForms.CrashDetect
       File.WriteAllText(marker, "");
     }
 
-    public static void OnApplicationClosing(Context context) => File.Delete(Marker(context));
+    public static void OnApplicationClosing(Context context)
+    {
+      File.Delete(Marker(context));
+    }
 
     public static void AskAndSendCrashLogsIfNeed(Activity activity, Bundle bundle)
     {

@@ -4,7 +4,6 @@ namespace Alnotor.Warehouse.Compact
   public enum LeftPanelBehavior
   {
     Show = 0,
-    Hide = 1,
     AsInConfig = 2
   }
 }

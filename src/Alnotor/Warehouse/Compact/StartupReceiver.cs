@@ -9,8 +9,10 @@ namespace Alnotor.Warehouse.Compact
   [IntentFilter(new[] { Intent.ActionBootCompleted })]
   public class StartupReceiver : BroadcastReceiver
   {
-    public static bool AutoRunSet =>
-      PreferenceManager.GetDefaultSharedPreferences(Application.Context).GetBoolean("autoRun", false);
+    public static bool AutoRunSet
+    {
+      get { return PreferenceManager.GetDefaultSharedPreferences(Application.Context).GetBoolean("autoRun", false); }
+    }
 
     public override void OnReceive(Context context, Intent intent)
     {

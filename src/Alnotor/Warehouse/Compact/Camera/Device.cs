@@ -10,7 +10,10 @@ namespace Alnotor.Warehouse.Compact.Camera
 
     public static Device Current { get; internal set; }
 
-    public bool IsShowing => _preview != null;
+    public bool IsShowing
+    {
+      get { return _preview != null; }
+    }
 
     public bool IsTurnedOn { get; private set; }
 

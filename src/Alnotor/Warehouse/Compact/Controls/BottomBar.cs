@@ -28,13 +28,25 @@ namespace Alnotor.Warehouse.Compact.Controls
       return view;
     }
 
-    public void SetScannerStatus(bool bluetooth) => SetItem(_scanner, bluetooth, LR.Get("BT-сканер"));
+    public void SetScannerStatus(bool bluetooth)
+    {
+      SetItem(_scanner, bluetooth, LR.Get("BT-сканер"));
+    }
 
-    public void SetExchangeProgress(int? percent) => SetItem(_exchange, percent != null, LR.Get("Обмен: ") + percent + "%");
+    public void SetExchangeProgress(int? percent)
+    {
+      SetItem(_exchange, percent != null, LR.Get("Обмен: ") + percent + "%");
+    }
 
-    public void ShowRfidPicture(int level) => SetItem(_rfid, true, "RFID: " + level);
+    public void ShowRfidPicture(int level)
+    {
+      SetItem(_rfid, true, "RFID: " + level);
+    }
 
-    public void HideRfidPicture() => SetItem(_rfid, false, "");
+    public void HideRfidPicture()
+    {
+      SetItem(_rfid, false, "");
+    }
 
     private static void SetItem(TextView view, bool visible, string text)
     {

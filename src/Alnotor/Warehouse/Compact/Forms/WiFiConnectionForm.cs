@@ -32,7 +32,10 @@ namespace Alnotor.Warehouse.Compact.Forms
       wifi.Reconnect();
     }
 
-    private static string Quote(string value) => "\"" + value + "\"";
+    private static string Quote(string value)
+    {
+      return "\"" + value + "\"";
+    }
 
     /// <summary>Поля штрихкода (ключ → значение) с учётом экранирования символом \.</summary>
     private static Dictionary<string, string> Parse(string data)

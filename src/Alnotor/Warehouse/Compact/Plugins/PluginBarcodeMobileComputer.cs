@@ -15,7 +15,10 @@ namespace Alnotor.Warehouse.Compact.Plugins
       _connected = connected;
     }
 
-    public override bool IsConnected => _connected;
+    public override bool IsConnected
+    {
+      get { return _connected; }
+    }
 
     public static PluginBarcodeMobileComputer ConnectPluginMobileComputer(string intentName)
     {

@@ -8,7 +8,9 @@ namespace Alnotor.Warehouse.Compact.Preferences
   {
     public static PreferenceUtils Instance { get; } = new PreferenceUtils();
 
-    public bool ExternalScannerEnabled =>
-      PreferenceManager.GetDefaultSharedPreferences(Application.Context).GetBoolean("externalScanner", false);
+    public bool ExternalScannerEnabled
+    {
+      get { return PreferenceManager.GetDefaultSharedPreferences(Application.Context).GetBoolean("externalScanner", false); }
+    }
   }
 }
