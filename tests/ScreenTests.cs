@@ -83,13 +83,36 @@ namespace Alnotor.Warehouse.Compact.Tests
       Assert.DoesNotContain("<menu>", LastScreen(app));
     }
 
+    /// <summary>Each font preference is seen: list rows, other text, other buttons, a message caption.</summary>
     [Theory]
-    [InlineData("", "[Администратор]")]
-    [InlineData("<int name=\"list\" value=\"18\"/><int name=\"normalSmall\" value=\"20\"/><int name=\"normal\" value=\"24\"/><int name=\"large\" value=\"28\"/>", "[Администратор] {20sp}")]
-    public void FormTextsTakeTheFontSizeFromPreferences(string prefs, string line)
+    [InlineData("list", 18, "", "", "[Администратор] {18sp}")]
+    [InlineData("normalSmall", 20, "", "tap Администратор", "Администратор {20sp}")]
+    [InlineData("normal", 24, "", "tap Администратор", "[Войти] {24sp}")]
+    [InlineData("large", 28, "--manufacturer|alps|--model|simphone", "", "Скачивание плагина {28sp}")]
+    public void EachFontPreferenceIsSeenOnScreen(string preference, int size, string args, string input, string line)
     {
-      using var app = Start("", prefs, "");
+      using var app = Start("", $"<int name=\"{preference}\" value=\"{size}\"/>", args);
+      if (input != "")
+        app.WaitFor("[Администратор]").Send(input);
       app.WaitFor(line + NL);
+    }
+
+    [Fact]
+    public void SideMenuListsTheMainMenuBesideTheContentInLandscapeAndInTheDrawerInPortrait()
+    {
+      using (var app = Start("ScreenOrientation=\"Landscape\"", "", ""))
+        app.WaitFor("<menu>" + NL + "# Вход").Send("tap Кладовщик", "tap Войти")
+          .WaitFor("<menu>" + NL + "[Приход]" + NL + "[Подбор заказа]" + NL + "# Главное меню").Send("tap Приход")
+          .WaitFor("Документ: Приход").Send("tap Подбор заказа").WaitFor("Документ: Подбор заказа")
+          .Send("tap Закрыть документ", "tap Выйти из пользователя").WaitFor("<menu>" + NL + "# Вход");
+      using (var app = Start("", "", ""))
+      {
+        app.WaitFor("[Кладовщик]").Send("tap Кладовщик", "tap Войти").WaitFor("# Главное меню" + NL + "[Menu]").NotPrinted("<menu>")
+          .Send("tap Menu").WaitFor("<menu>" + NL + "[Приход]" + NL + "[Подбор заказа]" + NL + "[end]")
+          .Send("back").WaitFor("[Выход] {18sp}" + NL + "[end]").Send("tap Menu").WaitFor("<menu>")
+          .Send("tap Подбор заказа").WaitFor("Документ: Подбор заказа");
+        Assert.DoesNotContain("<menu>", LastScreen(app));
+      }
     }
 
     /// <summary>A base "Магазин" whose start handler shows a message with a link to a file of the sdcard.</summary>
@@ -119,7 +142,7 @@ namespace Alnotor.Warehouse.Compact.Tests
     public void TitleIsTheBrandOrAuthorization(bool forceAuth, string baseBrand, string appBrand, string title)
     {
       using var app = new App(ShopFolder(forceAuth, baseBrand, appBrand));
-      app.WaitFor("[screen BaseForm]" + NL + "# " + title + NL + (forceAuth ? "[edit: Пользователь:]" : "Смотрите отчёт"));
+      app.WaitFor("[screen BaseForm]" + NL + "# " + title + NL + "[Menu]" + NL + (forceAuth ? "[edit: Пользователь:]" : "Смотрите отчёт"));
     }
 
     [Theory]

@@ -30,7 +30,7 @@ namespace Alnotor.Warehouse.Compact.Tests
     {
       using var server = new Server();
       using var app = new App(Device(server.Address));
-      app.WaitFor("# Вход\n[Анна]\n[Борис]\n[Сканировать]\nОбновление\n" + Offer + "\n[Да]\n[Нет]\n[Больше не спрашивать]\n[end]")
+      app.WaitFor("# Вход\n[Menu]\n[Анна]\n[Борис]\n[Сканировать]\nОбновление {20sp}\n" + Offer + "\n[Да] {18sp}\n[Нет] {18sp}\n[Больше не спрашивать] {18sp}\n[end]")
         .Send("tap Да")
         .WaitFor("[intent] action=android.intent.action.VIEW").WaitFor("/Updates/update.apk type=application/vnd.android.package-archive");
       Assert.Equal(File.ReadAllBytes(Path.Combine(server.Root, "update", "app.apk")), File.ReadAllBytes(Path.Combine(app.Sdcard, "Updates", "update.apk")));
@@ -79,7 +79,7 @@ namespace Alnotor.Warehouse.Compact.Tests
       using var server = new Server();
       server.Write("update/update.xml", NoNewer);
       using var app = new App(Device(server.Address, licenceUntil: "2999-01-01"));
-      app.WaitFor("# Вход").WaitFor("Обновление\nНовая версия приложения не обнаружена.\n[OK]");
+      app.WaitFor("# Вход").WaitFor("Обновление {20sp}\nНовая версия приложения не обнаружена.\n[OK]");
     }
 
     [Fact]
@@ -88,7 +88,7 @@ namespace Alnotor.Warehouse.Compact.Tests
       using var server = new Server();
       using (var app = new App(Device(server.Address, licenceUntil: "2020-01-31")))
         app.WaitFor("с версии 3.0.0 до 99.0.0. В то же время 31.01.2020 истек срок подписки на обновления.")
-          .WaitFor("Для возможности обновления требуется продление подписки.\n[OK]\n[end]");
+          .WaitFor("Для возможности обновления требуется продление подписки.\n[OK] {18sp}\n[end]");
       server.Write("update/update.xml", NoNewer);
       using (var app = new App(Device(server.Address, licenceUntil: "2020-01-31")))
         app.WaitFor("Новая версия приложения не обнаружена.\nВ то же время срок подписки на обновления истек 31.01.2020.");

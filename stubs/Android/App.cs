@@ -223,11 +223,30 @@ namespace Android.Support.V7.App
     }
   }
 
-  /// <summary>Ties the drawer to the toolbar's navigation button; the stand-in draws no button.</summary>
+  /// <summary>Ties the drawer to the toolbar's navigation button, printed `[Menu]` while the indicator is enabled: a tap opens or closes the drawer.</summary>
   public class ActionBarDrawerToggle : Java.Lang.Object
   {
-    public ActionBarDrawerToggle(Android.App.Activity activity, DrawerLayout drawerLayout, Toolbar toolbar, int openDrawerContentDescRes, int closeDrawerContentDescRes) { }
-    public bool DrawerIndicatorEnabled { get; set; } = true;
+    readonly Android.Widget.Button button;
+
+    public ActionBarDrawerToggle(Android.App.Activity activity, DrawerLayout drawerLayout, Toolbar toolbar, int openDrawerContentDescRes, int closeDrawerContentDescRes)
+    {
+      button = new Android.Widget.Button(activity) { Text = "Menu" };
+      button.Click += (s, e) =>
+      {
+        if (drawerLayout.IsDrawerOpen((int)GravityFlags.Start))
+          drawerLayout.CloseDrawers();
+        else
+          drawerLayout.OpenDrawer((int)GravityFlags.Start);
+      };
+      toolbar.AddView(button);
+    }
+
+    public bool DrawerIndicatorEnabled
+    {
+      get => button.Visibility == ViewStates.Visible;
+      set => button.Visibility = value ? ViewStates.Visible : ViewStates.Gone;
+    }
+
     public void SyncState() { }
     public void OnConfigurationChanged(Configuration newConfig) { }
   }

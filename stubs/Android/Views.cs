@@ -591,7 +591,7 @@ namespace Android.Support.V4.Widget
 {
   using Android.Views;
 
-  /// <summary>Children with a gravity are drawers: closed, so not printed (no drawer button is drawn to open them).</summary>
+  /// <summary>Children with a gravity are drawers: printed over (after) the content only while open.</summary>
   public class DrawerLayout(Context context) : ViewGroup(context)
   {
     public new class LayoutParams(int width, int height, int gravity) : ViewGroup.LayoutParams(width, height)
@@ -599,9 +599,21 @@ namespace Android.Support.V4.Widget
       public int Gravity { get; set; } = gravity;
     }
 
-    public void AddDrawerListener(V7.App.ActionBarDrawerToggle listener) { }
+    bool open;
 
-    internal override IEnumerable<View> Order() => Kids().Where(c => !((c.LayoutParameters as LayoutParams)?.Gravity > 0));
+    public void AddDrawerListener(V7.App.ActionBarDrawerToggle listener) { }
+    public bool IsDrawerOpen(int drawerGravity) => open;
+    public void OpenDrawer(int gravity) => Open(true);
+    public void CloseDrawers() => Open(false);
+
+    void Open(bool value)
+    {
+      open = value;
+      Device.Changed();
+    }
+
+    static bool IsDrawer(View c) => (c.LayoutParameters as LayoutParams)?.Gravity > 0;
+    internal override IEnumerable<View> Order() => open ? Kids().OrderBy(IsDrawer) : Kids().Where(c => !IsDrawer(c));
   }
 }
 

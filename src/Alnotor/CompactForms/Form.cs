@@ -71,6 +71,12 @@ namespace Alnotor.CompactForms
       return button;
     }
 
+    /// <summary>Строка списка выбора: кнопка шрифтом списка.</summary>
+    protected Button AddListItem(string text, Action onClick)
+    {
+      return FormStyle.ApplyFont(AddButton(text, onClick), FormStyle.CurrentStyle?.ListFont);
+    }
+
     protected EditText AddEdit(string hint, bool password = false)
     {
       var edit = Add(new EditText(View.Context) { Hint = hint });

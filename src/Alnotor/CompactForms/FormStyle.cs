@@ -35,10 +35,16 @@ namespace Alnotor.CompactForms
     public Font BiggerFont { get; set; }
     public Font LargeFont { get; set; }
 
-    /// <summary>Обычный шрифт текущего стиля для текста формы.</summary>
-    internal static T ApplyFont<T>(T view) where T : TextView
+    /// <summary>Шрифт текущего стиля: заданный, иначе крупный для кнопок и полей ввода, обычный для текста.</summary>
+    internal static T ApplyFont<T>(T view, Font font = null) where T : TextView
     {
-      var font = CurrentStyle?.NormalFont;
+      if (font == null && CurrentStyle != null)
+      {
+        if (view is Button || view is EditText)
+          font = CurrentStyle.BiggerFont;
+        else
+          font = CurrentStyle.NormalFont;
+      }
       if (font != null)
       {
         view.SetTextSize(font.Unit, font.Size);

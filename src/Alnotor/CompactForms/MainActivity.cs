@@ -145,6 +145,8 @@ namespace Alnotor.CompactForms
 
     protected bool keyEventInternal(KeyEvent e)
     {
+      if (e.KeyCode == Keycode.Back && e.Action == KeyEventActions.Up && _navigationMenuManager != null && _navigationMenuManager.CloseDrawer())
+        return true;
       var form = FormStack.ActiveForm;
       if (form != null && form.ProcessKey(e))
         return true;

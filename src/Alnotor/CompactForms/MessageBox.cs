@@ -94,7 +94,7 @@ namespace Alnotor.CompactForms
       var box = new LinearLayout(owner) { Orientation = Orientation.Vertical };
       box.SetBackgroundColor(Color.White);
       if (caption != null)
-        box.AddView(FormStyle.ApplyFont(new TextView(owner) { Text = caption }));
+        box.AddView(FormStyle.ApplyFont(new TextView(owner) { Text = caption }, FormStyle.CurrentStyle?.LargeFont));
       box.AddView(FormStyle.ApplyFont(text));
       owner.Window.DecorView.AddView(box);
       return box;

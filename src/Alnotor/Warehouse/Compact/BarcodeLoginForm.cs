@@ -45,7 +45,7 @@ namespace Alnotor.Warehouse.Compact
       _askingPassword = false;
       View.RemoveAllViews();
       foreach (var user in Environment.Users)
-        AddButton(user.Name, () => AskPassword(user));
+        AddListItem(user.Name, () => AskPassword(user));
     }
 
     private void AskPassword(User user)

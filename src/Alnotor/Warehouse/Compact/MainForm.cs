@@ -1,4 +1,6 @@
+using System.Linq;
 using Alnotor.CompactForms;
+using Alnotor.CompactForms.ActionBar;
 
 namespace Alnotor.Warehouse.Compact
 {
@@ -8,6 +10,7 @@ namespace Alnotor.Warehouse.Compact
     protected override void OnLoad()
     {
       Text = LR.Get("Главное меню");
+      NavigationMenuManager.SetMainMenu(DocumentStorage.Descriptions.Select(type => (type.Name, (System.Action)(() => Open(DocumentStorage.Create(type))))));
       var id = FormStack.Session.GetString("OpenedDocumentId");
       FormStack.Session["OpenedDocumentId"] = null;
       if (FormStack.Session.GetBoolean("QuickRun", false) && !string.IsNullOrEmpty(id))
@@ -34,8 +37,8 @@ namespace Alnotor.Warehouse.Compact
       }
       AddText(LR.Get("Пользователь: ") + MainApp.CurrentUser.Name);
       AddText(LR.Get("Склад: ") + MainApp.CurrentWarehouse.Name);
-      foreach (var type in DocumentStorage.Descriptions)
-        AddButton(type.Name, () => Open(DocumentStorage.Create(type)));
+      foreach (var item in NavigationMenuManager.MainMenu)
+        AddListItem(item.Text, item.Click);
       AddButton(LR.Get("Выйти из пользователя"), Close);
       AddButton(LR.Get("Сменить базу"), () =>
       {
@@ -58,6 +61,7 @@ namespace Alnotor.Warehouse.Compact
     protected override void OnClosed()
     {
       ActionSession.ActiveSession = null;
+      NavigationMenuManager.SetMainMenu(Enumerable.Empty<(string, System.Action)>());
     }
   }
 }

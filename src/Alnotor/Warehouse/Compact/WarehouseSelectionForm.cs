@@ -12,7 +12,7 @@ namespace Alnotor.Warehouse.Compact
       {
         var warehouse = Environment.Warehouses.FindById(id);
         if (warehouse != null)
-          AddButton(warehouse.Name, () =>
+          AddListItem(warehouse.Name, () =>
           {
             MainApp.CurrentWarehouse = warehouse;
             Close();

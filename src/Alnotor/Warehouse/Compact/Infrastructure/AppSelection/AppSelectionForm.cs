@@ -15,7 +15,7 @@ namespace Alnotor.Warehouse.Compact.Infrastructure.AppSelection
       if (apps.Count == 0)
         AddText(LR.Get("Нет доступных баз."));
       foreach (var app in apps)
-        AddButton(app.Name, () => Select(app));
+        AddListItem(app.Name, () => Select(app));
     }
 
     private void Select(AppInstanceInfo app)
