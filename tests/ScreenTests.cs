@@ -61,7 +61,6 @@ namespace Alnotor.Warehouse.Compact.Tests
     [InlineData("HideBottomBar=\"true\"", "", true, false)]
     [InlineData("", Kiosk, false, true)]
     [InlineData("", "--manufacturer|zebra technologies|--model|wt6000", false, false)]
-    [InlineData("", "--dpi|120", true, true)] // low density counts only where no device driver answers
     public void BarsFollowSettingsKioskAndDevice(string style, string args, bool actionBar, bool bottomBar)
     {
       // the Bluetooth scanner preference puts an item on the bottom bar

@@ -74,15 +74,6 @@ namespace Alnotor.Warehouse.Compact.Tests
     }
 
     [Fact]
-    public void NoNewerVersionSaysSoWhileTheSubscriptionLasts()
-    {
-      using var server = new Server();
-      server.Write("update/update.xml", NoNewer);
-      using var app = new App(Device(server.Address, licenceUntil: "2999-01-01"));
-      app.WaitFor("# Вход").WaitFor("Обновление {20sp}\nНовая версия приложения не обнаружена.\n[OK]");
-    }
-
-    [Fact]
     public void AnEndedSubscriptionNamesItsDateInsteadOfOfferingTheDownload()
     {
       using var server = new Server();

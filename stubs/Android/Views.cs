@@ -116,7 +116,6 @@ namespace Android.Views
   {
     int Size();
     IMenuItem GetItem(int index);
-    IMenuItem Add(string title);
     IMenuItem Add(int groupId, int itemId, int order, Java.Lang.ICharSequence title);
   }
 
@@ -150,7 +149,6 @@ namespace Android.Views
     readonly List<IMenuItem> items = new List<IMenuItem>();
     public int Size() => items.Count;
     public IMenuItem GetItem(int index) => items[index];
-    public IMenuItem Add(string title) => Add(0, 0, 0, new Java.Lang.String(title));
 
     public IMenuItem Add(int groupId, int itemId, int order, Java.Lang.ICharSequence title)
     {
@@ -260,7 +258,6 @@ namespace Android.Views
     public int Width => W;
     public int Height => H;
     public View FindViewById(int id) => Find(id);
-    public T FindViewById<T>(int id) where T : View => (T)Find(id);
     public void Invalidate() => Device.Changed();
 
     /// <summary>Layout is not computed: padding, colours and insets have no effect on the text screen.</summary>
@@ -456,7 +453,6 @@ namespace Android.Widget
     string text, hint;
     float size = 16 * Device.Density; // the theme's body text
     public InputTypes InputType { get; set; }
-    public GravityFlags Gravity { get; set; }
     public void SetTextSize(ComplexUnitType unit, float size) => this.size = unit == ComplexUnitType.Px ? size : size * Device.Density;
     public void SetTypeface(Typeface tf, TypefaceStyle style) { }
 
@@ -521,9 +517,7 @@ namespace Android.Graphics
 
   public struct Color
   {
-    readonly int argb;
-    public Color(int r, int g, int b) { argb = 255 << 24 | r << 16 | g << 8 | b; }
-    public int ToArgb() => argb;
+    public Color(int r, int g, int b) { }
     public static Color White => new Color(255, 255, 255);
     public static Color Black => new Color(0, 0, 0);
   }
@@ -581,9 +575,9 @@ namespace Android.Graphics.Drawables
 {
   public abstract class Drawable : Java.Lang.Object;
 
-  public class BitmapDrawable(Bitmap bitmap) : Drawable
+  public class BitmapDrawable : Drawable
   {
-    public Bitmap Bitmap => bitmap;
+    public BitmapDrawable(Bitmap bitmap) { }
   }
 }
 

@@ -20,7 +20,7 @@ namespace Alnotor.CompactForms
     /// <summary>Заголовок; у активной формы показывается в панели действий.</summary>
     public string Text
     {
-      get => _text;
+      get { return _text; }
       set
       {
         _text = value;
@@ -30,13 +30,25 @@ namespace Alnotor.CompactForms
     }
 
     /// <summary>Форма читает штрихкоды: без аппаратного сканера показывается кнопка камеры.</summary>
-    protected virtual bool UsesScanner => false;
+    protected virtual bool UsesScanner
+    {
+      get { return false; }
+    }
 
-    internal bool NeedsScanner => UsesScanner;
+    internal bool NeedsScanner
+    {
+      get { return UsesScanner; }
+    }
 
-    internal void Load() => OnLoad();
+    internal void Load()
+    {
+      OnLoad();
+    }
 
-    internal void NotifyClosed() => OnClosed();
+    internal void NotifyClosed()
+    {
+      OnClosed();
+    }
 
     protected virtual void OnLoad()
     {
@@ -60,9 +72,15 @@ namespace Alnotor.CompactForms
       Close();
     }
 
-    public void Close() => FormStack.Close(this);
+    public void Close()
+    {
+      FormStack.Close(this);
+    }
 
-    protected TextBlock AddText(string text) => Add(new TextBlock(View.Context) { Text = text });
+    protected TextBlock AddText(string text)
+    {
+      return Add(new TextBlock(View.Context) { Text = text });
+    }
 
     protected Button AddButton(string text, Action onClick)
     {

@@ -20,13 +20,22 @@ namespace Alnotor.CompactForms
 
     public static DisplayMetrics DisplayMetrics { get; private set; }
 
-    public static int StackCount => Forms.Count;
+    public static int StackCount
+    {
+      get { return Forms.Count; }
+    }
 
-    public static Form ActiveForm => Forms.Count == 0 ? null : Forms[Forms.Count - 1];
+    public static Form ActiveForm
+    {
+      get { return Forms.Count == 0 ? null : Forms[Forms.Count - 1]; }
+    }
 
     public static event EventHandler Closed;
 
-    internal static bool IsMainThread => Looper.MyLooper() == Looper.MainLooper;
+    internal static bool IsMainThread
+    {
+      get { return Looper.MyLooper() == Looper.MainLooper; }
+    }
 
     public static void Show(Type formType, bool wait = true)
     {
@@ -93,7 +102,10 @@ namespace Alnotor.CompactForms
       }
     }
 
-    public static void Invoke(Delegate method, bool wait) => InvokeIfNeeded(() => method.DynamicInvoke(), wait);
+    public static void Invoke(Delegate method, bool wait)
+    {
+      InvokeIfNeeded(() => method.DynamicInvoke(), wait);
+    }
 
     /// <summary>Перечитывает размеры экрана (после поворота).</summary>
     public static void UpdateDisplayMetricsParams()

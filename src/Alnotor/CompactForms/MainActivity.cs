@@ -42,10 +42,16 @@ namespace Alnotor.CompactForms
 
     private Action _onGranted, _onDenied;
 
-    public ActionBarManager ActionBarManager => _actionBarManager;
+    public ActionBarManager ActionBarManager
+    {
+      get { return _actionBarManager; }
+    }
 
     /// <summary>Панель, в которой FormStack показывает формы.</summary>
-    internal RelativeLayout FormLayout => _layout;
+    internal RelativeLayout FormLayout
+    {
+      get { return _layout; }
+    }
 
     public abstract bool HasCamera { get; }
     public abstract void GlobalCameraClick();
@@ -100,7 +106,10 @@ namespace Alnotor.CompactForms
       CrashDetect.CrashDetector.OnApplicationClosing(this);
     }
 
-    protected bool CheckHavePermission(string permission) => ContextCompat.CheckSelfPermission(this, permission) == Permission.Granted;
+    protected bool CheckHavePermission(string permission)
+    {
+      return ContextCompat.CheckSelfPermission(this, permission) == Permission.Granted;
+    }
 
     protected void CheckAndRequestPermissions(string[] permissions, Action onGranted, Action onDenied, bool first)
     {
@@ -124,8 +133,10 @@ namespace Alnotor.CompactForms
       next?.Invoke();
     }
 
-    protected void ShowMessagePermission(Activity activity, string message, Action ok) =>
+    protected void ShowMessagePermission(Activity activity, string message, Action ok)
+    {
       MessageBox.Show(activity, message, LR.Get("Разрешение"), MessageBoxButtons.OK, (DialogResult r) => ok());
+    }
 
     /// <summary>Диагональ экрана в дюймах.</summary>
     protected double GetScreenSize()
@@ -139,7 +150,11 @@ namespace Alnotor.CompactForms
     /// <summary>Клавиши устройства из FormOptions становятся Enter и Escape.</summary>
     protected KeyEvent RemapKey(KeyEvent e)
     {
-      var code = e.KeyCode == FormOptions.EnterKey ? Keycode.Enter : e.KeyCode == FormOptions.EscapeKey ? Keycode.Escape : e.KeyCode;
+      var code = e.KeyCode;
+      if (e.KeyCode == FormOptions.EnterKey)
+        code = Keycode.Enter;
+      else if (e.KeyCode == FormOptions.EscapeKey)
+        code = Keycode.Escape;
       return code == e.KeyCode ? e : new KeyEvent(e.DownTime, e.EventTime, e.Action, code, e.RepeatCount);
     }
 
@@ -155,6 +170,9 @@ namespace Alnotor.CompactForms
       return base.DispatchKeyEvent(e);
     }
 
-    public override bool DispatchKeyEvent(KeyEvent e) => keyEventInternal(RemapKey(e));
+    public override bool DispatchKeyEvent(KeyEvent e)
+    {
+      return keyEventInternal(RemapKey(e));
+    }
   }
 }

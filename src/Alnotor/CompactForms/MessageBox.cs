@@ -10,7 +10,6 @@ namespace Alnotor.CompactForms
 {
   public enum DialogResult
   {
-    None,
     OK,
     Cancel,
     Yes,
@@ -38,22 +37,38 @@ namespace Alnotor.CompactForms
       public View Box { get; }
     }
 
-    public static void Show(string text, string caption = null) => ShowCore(null, text, caption, MessageBoxButtons.OK, null, null);
+    public static void Show(string text, string caption = null)
+    {
+      ShowCore(null, text, caption, MessageBoxButtons.OK, null, null);
+    }
 
-    public static void Show(string text, string caption, MessageBoxButtons buttons, string[] buttonTexts, Action<DialogResult> callback) =>
+    public static void Show(string text, string caption, MessageBoxButtons buttons, string[] buttonTexts, Action<DialogResult> callback)
+    {
       ShowCore(null, text, caption, buttons, buttonTexts, callback);
+    }
 
-    public static void Show(Activity owner, string text, string caption, MessageBoxButtons buttons = MessageBoxButtons.OK, Action<DialogResult> callback = null) =>
+    public static void Show(Activity owner, string text, string caption, MessageBoxButtons buttons = MessageBoxButtons.OK, Action<DialogResult> callback = null)
+    {
       ShowCore(owner, text, caption, buttons, null, callback);
+    }
 
-    public static void Show(Activity owner, string text, string caption, MessageBoxButtons buttons, Action<bool> callback) =>
+    public static void Show(Activity owner, string text, string caption, MessageBoxButtons buttons, Action<bool> callback)
+    {
       ShowCore(owner, text, caption, buttons, null, result => callback(result == DialogResult.Yes));
+    }
 
     private static void ShowCore(Activity owner, string text, string caption, MessageBoxButtons buttons, string[] buttonTexts, Action<DialogResult> callback)
     {
-      var texts = buttonTexts ?? (buttons == MessageBoxButtons.OK ? new[] { LR.Get("OK") }
-        : buttons == MessageBoxButtons.YesNo ? new[] { LR.Get("Да"), LR.Get("Нет") }
-        : new[] { LR.Get("Да"), LR.Get("Нет"), LR.Get("Отмена") });
+      var texts = buttonTexts;
+      if (texts == null)
+      {
+        if (buttons == MessageBoxButtons.OK)
+          texts = new[] { LR.Get("OK") };
+        else if (buttons == MessageBoxButtons.YesNo)
+          texts = new[] { LR.Get("Да"), LR.Get("Нет") };
+        else
+          texts = new[] { LR.Get("Да"), LR.Get("Нет"), LR.Get("Отмена") };
+      }
       var results = buttons == MessageBoxButtons.OK ? new[] { DialogResult.OK } : new[] { DialogResult.Yes, DialogResult.No, DialogResult.Cancel };
       bool wait = callback == null && owner == null, modal = wait && FormStack.IsMainThread;
       var answered = wait && !modal ? new ManualResetEventSlim() : null;
@@ -107,6 +122,9 @@ namespace Alnotor.CompactForms
       box.AddView(button);
     }
 
-    internal static void Remove(View box) => (box.Parent as ViewGroup)?.RemoveView(box);
+    internal static void Remove(View box)
+    {
+      (box.Parent as ViewGroup)?.RemoveView(box);
+    }
   }
 }

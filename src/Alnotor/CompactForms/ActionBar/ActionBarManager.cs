@@ -47,7 +47,10 @@ namespace Alnotor.CompactForms.ActionBar
       Apply();
     }
 
-    public ActionBarDrawerToggle GetActionBarDrawerToggle() => _toggle;
+    public ActionBarDrawerToggle GetActionBarDrawerToggle()
+    {
+      return _toggle;
+    }
 
     public void SetActionBarVisibility(bool visible)
     {
@@ -67,7 +70,10 @@ namespace Alnotor.CompactForms.ActionBar
       Apply();
     }
 
-    public void RefreshTitle() => Apply();
+    public void RefreshTitle()
+    {
+      Apply();
+    }
 
     /// <summary>Переносит заголовок, логотип и видимость на текущую панель действий.</summary>
     public void Apply()

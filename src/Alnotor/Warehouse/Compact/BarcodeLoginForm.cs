@@ -13,7 +13,10 @@ namespace Alnotor.Warehouse.Compact
     public static string ForceAuthPwd { get; private set; }
     public static string ForceAuthUser { get; private set; }
 
-    protected override bool UsesScanner => true;
+    protected override bool UsesScanner
+    {
+      get { return true; }
+    }
 
     protected override void OnLoad()
     {

@@ -13,7 +13,10 @@ namespace Alnotor.Warehouse.Compact.Plugins
   {
     private static readonly List<string> _notFound = new List<string>();
 
-    public static string PluginsAssetsDir => "Plugins";
+    public static string PluginsAssetsDir
+    {
+      get { return "Plugins"; }
+    }
 
     /// <summary>Установлен ли плагин: его служба отвечает на действие или названа им (даже отключённая).</summary>
     public static bool FindPlugins(string intentName)
