@@ -26,7 +26,7 @@ namespace Alnotor.CompactForms
   /// <summary>Сообщение поверх окна activity. Без владельца и обработчика ждёт ответа: вне главного потока — блокируясь, в главном — во вложенном цикле сообщений.</summary>
   public static class MessageBox
   {
-    /// <summary>Ответ на сообщение, показанное в главном потоке: завершает его вложенный цикл.</summary>
+    /// <summary>Ответ на сообщение, показанное в главном потоке: сообщение очереди, завершающее его вложенный цикл.</summary>
     private sealed class Answered : Exception
     {
       public Answered(View box)
@@ -86,7 +86,7 @@ namespace Alnotor.CompactForms
             callback?.Invoke(result);
             answered?.Set();
             if (modal)
-              throw new Answered(box);
+              new Handler().Post(() => throw new Answered(box));
           });
         }
       }, false);
