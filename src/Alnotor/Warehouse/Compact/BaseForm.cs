@@ -517,8 +517,9 @@ namespace Alnotor.Warehouse.Compact
           }
         }
       }
-      catch (System.Exception)
+      catch (System.Exception ex)
       {
+        Alnotor.Log.Write(ex);
       }
       return result;
     }
@@ -1096,8 +1097,9 @@ namespace Alnotor.Warehouse.Compact
                        Alnotor.Infrastructure.CheckUpdate.DownloadComplete += CheckUpdate_DownloadComplete;
                        Alnotor.Infrastructure.CheckUpdate.Download(obj.FilePath, updateFilePath);
                      }
-                     catch
+                     catch (Exception ex)
                      {
+                       CheckUpdate_DownloadComplete(null, new System.ComponentModel.AsyncCompletedEventArgs(ex, false, null));
                      }
                      finally
                      {
@@ -1155,8 +1157,9 @@ namespace Alnotor.Warehouse.Compact
           Alnotor.Infrastructure.CheckUpdate.DownloadComplete += CheckUpdate_DownloadComplete;
           Alnotor.Infrastructure.CheckUpdate.DownloadChunked(obj.FilePath, updateFilePath, cancelToken);
         }
-        catch
+        catch (Exception ex)
         {
+          CheckUpdate_DownloadComplete(null, new System.ComponentModel.AsyncCompletedEventArgs(ex, false, null));
         }
       }
       else if (result == DialogResult.Cancel)
